@@ -1,0 +1,12 @@
+/*
+ * Declares a callback that receives a Result subtype through onResult.
+ */
+using UnityEngine;
+
+namespace Com.Google.Android.Gms.Common.Api
+{
+    public interface ResultCallback<R> where R : Result
+    {
+        void onResult(R arg_Result_1);
+    }
+}

@@ -1,0 +1,13 @@
+/*
+ * Declares ReportProgress, a callback that takes an ID, a progress value and a bool result
+ * callback.
+ */
+using System;
+using UnityEngine;
+using GooglePlayGames.OurUtils;
+
+namespace GooglePlayGames
+{
+    internal delegate void ReportProgress(string id, double progress,
+                                        Action<bool> callback);
+}

@@ -1,0 +1,5 @@
+using GooglePlayGames.BasicApi.Multiplayer;
+
+namespace GooglePlayGames.BasicApi.Multiplayer
+{
+}

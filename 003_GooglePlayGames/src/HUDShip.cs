@@ -1,0 +1,45 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+
+public class HUDShip : MonoBehaviour
+{
+    public RectTransform m_actualShip;
+    public Image m_shipExhaust;
+    private Transform m_exhaustTransform;
+    private float m_fMoveDuration;
+
+    private Sequence m_exahaustSequence;
+
+    public void Initialize(float fMoveDuration)
+    {
+        m_fMoveDuration = fMoveDuration;
+        m_exhaustTransform = m_shipExhaust.GetComponent<Transform>();
+        m_shipExhaust.gameObject.SetActive(false);
+    }
+
+    public float GetActualShipSizeX()
+    {
+        return m_actualShip.rect.size.x;
+    }
+
+    public void StatMovingAnim()
+    {
+        m_shipExhaust.gameObject.SetActive(true);
+        m_exhaustTransform.localScale = Vector3.one;
+        m_exahaustSequence = DOTween.Sequence();
+        m_exahaustSequence.Append(m_exhaustTransform.DOScaleX(1.1f, m_fMoveDuration * 0.2f));
+        m_exahaustSequence.AppendInterval(m_fMoveDuration * 0.8f);
+        m_exahaustSequence.Append(m_exhaustTransform.DOScaleX(0.0f, m_fMoveDuration * 0.3f));
+    }
+
+    public void StopMovingAnim()
+    {
+        if (m_exahaustSequence is object)
+        {
+            m_exahaustSequence.Kill();
+            m_exahaustSequence = null;
+        }
+        m_shipExhaust.gameObject.SetActive(false);
+    }
+}

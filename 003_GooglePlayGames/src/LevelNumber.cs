@@ -1,0 +1,48 @@
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class LevelNumber : MonoBehaviour
+{
+	private Vector3 m_targetPosition;
+	private Vector3 m_startPosition;
+	private Transform m_transform;
+	public Transform m_startingPositionTransform;
+	private Text m_level;
+
+	public void Initialize()
+	{
+		this.m_transform = base.GetComponent<Transform>();
+		this.m_targetPosition = base.transform.localPosition;
+		this.m_startPosition = this.m_startingPositionTransform.localPosition;
+		this.m_level = base.GetComponent<Text>();
+	}
+
+	public void Show()
+	{
+		this.m_level.text = "#" + (GameManager.GetInstance().m_levelManager.GetLevelIDx() + 1);
+		this.m_transform.DOKill(false);
+		this.m_level.DOKill(false);
+		this.m_transform.localPosition = this.m_startPosition;
+		this.m_transform.DOLocalMove(this.m_targetPosition, 0.25f, false).SetEase(Ease.OutBack);
+		this.m_level.DOFade(1f, 0.25f).SetEase(Ease.OutBack);
+		this.m_transform.DOScale(1f, 0.25f).SetEase(Ease.OutBack);
+	}
+
+	public virtual void HideImediate()
+	{
+		this.m_transform.localPosition = this.m_startPosition;
+		this.m_level.DOFade(0f, 0f).SetEase(Ease.Flash);
+		this.m_transform.DOScale(0f, 0f).SetEase(Ease.Flash);
+	}
+
+	public void Hide()
+	{
+		this.m_transform.DOKill(false);
+		this.m_level.DOKill(false);
+		this.m_transform.localPosition = this.m_targetPosition;
+		this.m_transform.DOLocalMove(this.m_startPosition, 0.2f, false).SetEase(Ease.InBack);
+		this.m_level.DOFade(0f, 0.2f).SetEase(Ease.InBack);
+		this.m_transform.DOScale(0f, 0.2f).SetEase(Ease.InBack);
+	}
+}
