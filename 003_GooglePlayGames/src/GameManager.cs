@@ -170,7 +170,7 @@ public class GameManager : MonoBehaviour {
                     else {
                         
                         m_save.m_nLastPackagePlayed++;
-                        m_levelManager.Initialize(m_packageContainers[m_gameConfig.m_nCurrentPackageContainer].m_packages[m_save.m_nLastPackagePlayed]);
+                        m_levelManager.Initialize(m_packageContainers[m_gameConfig.m_nCurrentPackageContainer].m_packages[m_save.m_nLastPackagePlayed], 0);
                         m_levelManager.LoadNextLevel();
                         m_hudManager.OnGameplayStart();
                         MainAnalyticsService.StaticReportLevelStarted(m_levelManager.GetLevelIDx() + 1);

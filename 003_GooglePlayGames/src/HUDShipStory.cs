@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Logic.CellLogic;
 using UnityEngine.Events;
 using DG.Tweening;
 

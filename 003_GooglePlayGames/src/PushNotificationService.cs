@@ -1,5 +1,3 @@
-using Shared;
-using Shared.Analytics;
 using UnityEngine;
 
 public class PushNotificationService : MonoBehaviour

@@ -7,8 +7,6 @@ using System;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.Events;
 using GooglePlayGames.BasicApi.Multiplayer;
-using GooglePlayGames.BasicApi.Nearby;
-using GooglePlayGames.BasicApi.SavedGame;
 using GooglePlayGames.Native;
 using GooglePlayGames.Native.PInvoke;
 using UnityEngine;

@@ -3,9 +3,6 @@
  * collection, and a start from the top scores or centered on the player.
  */
 using GooglePlayGames.BasicApi.Multiplayer;
-using GooglePlayGames.BasicApi.Nearby;
-using GooglePlayGames.BasicApi.SavedGame;
-using GooglePlayGames.OurUtils;
 
 namespace GooglePlayGames.BasicApi
 {

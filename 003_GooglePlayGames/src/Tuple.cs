@@ -1,0 +1,14 @@
+/// <summary>
+/// A mutable pair: the ring code rewrites second on every drag step.
+/// </summary>
+public class Tuple<T1, T2>
+{
+    public T1 first;
+    public T2 second;
+
+    public Tuple(T1 first, T2 second)
+    {
+        this.first = first;
+        this.second = second;
+    }
+}

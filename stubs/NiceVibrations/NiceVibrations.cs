@@ -1,0 +1,24 @@
+// Stand-in for NiceVibrations: prints each haptic it is asked for.
+using UnityEngine;
+
+namespace MoreMountains.NiceVibrations
+{
+    public enum HapticTypes
+    {
+        Selection,
+        Success,
+        Warning,
+        Failure,
+        LightImpact,
+        MediumImpact,
+        HeavyImpact
+    }
+
+    public static class MMVibrationManager
+    {
+        public static void Haptic(HapticTypes type)
+        {
+            Debug.Log("Haptic " + type);
+        }
+    }
+}
