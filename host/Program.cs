@@ -143,7 +143,8 @@ public static class Program
 
     static GameObject Find(string strName)
     {
-        GameObject found = GameObject.GetLiveObjects().LastOrDefault(go => go.name == strName && go.activeInHierarchy);
+        List<GameObject> live = GameObject.GetLiveObjects().Where(go => go.activeInHierarchy).ToList();
+        GameObject found = live.LastOrDefault(go => go.name == strName) ?? live.LastOrDefault(go => go.GetComponent<ButtonBase>() != null && go.GetComponentsInChildren<Text>().Any(text => text.text == strName));
         if (found == null)
         {
             throw new Exception("no visible object named " + strName);
@@ -170,7 +171,17 @@ public static class Program
             List<T> handlers = t.gameObject.GetComponentsInChildren<T>().Where(h => ((Component)(object)h).gameObject == t.gameObject).ToList();
             if (handlers.Count > 0)
             {
-                handlers.ForEach(send);
+                foreach (T handler in handlers)
+                {
+                    try
+                    {
+                        send(handler);
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogException(e);
+                    }
+                }
                 return;
             }
         }

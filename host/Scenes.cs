@@ -334,7 +334,7 @@ public static class Scenes
         bunch.m_levelConnection = new List<Image>();
         for (int i = 0; i < 5; i++)
         {
-            LevelButton button = Btn<LevelButton>("Level" + (i + 1), bunch.transform, -360 + i * 180, 0);
+            LevelButton button = Btn<LevelButton>("LevelButton", bunch.transform, -360 + i * 180, 0);
             button.m_levelNo = Txt("LevelNo", button.transform);
             button.m_glowImage = Img("LevelGlow", button.transform);
             button.m_ringImage = Img("LevelRing", button.transform);
@@ -383,7 +383,7 @@ public static class Scenes
         HintRewardManager rewards = Add<HintRewardManager>("HintRewards", canvas.transform);
         gameManager.m_hintRewardController = rewards;
         rewards.m_hintPuzzles = Assets.s_hintPuzzles;
-        HUDShipStory story = Add<HUDShipStory>("ShipStory", hud.transform, 900, 300, 0, 500);
+        HUDShipStory story = Add<HUDShipStory>("ShipStory", hud.m_endScreen.transform, 900, 300, 0, 500);
         story.gameObject.AddComponent<CanvasGroup>();
         story.m_fMoveDuration = 1.5f;
         story.m_baseLine = Img("ShipBaseLine", story.transform, 800, 6).rectTransform;

@@ -219,10 +219,10 @@ public class SaveHintTests : IDisposable
         Assert.Equal(1, m_nReloads);
         Assert.Equal(new[] { 0, 2, 0 }, m_lstActivated);
         model.OnHintsPressed();
-        for (int i = 0; i < 4; i++)
-        {
-            model.OnRegisterMove(0, 0, 0f, 90f);
-        }
+        model.OnRegisterMove(0, 0, 0f, 90f);
+        model.OnRegisterMove(1, 1, 0f, 90f);
+        model.OnRegisterMove(2, 0, 0f, 90f);
+        model.OnRegisterMove(2, 0, 0f, 180f);
         model.OnHintsPressed();
         Assert.Equal(2, m_nReloads);
     }

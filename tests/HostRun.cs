@@ -1,0 +1,73 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+
+// Starts the game's start program in its own process, as a user would, with a command script on
+// standard input, and returns what it printed.
+public static class HostRun
+{
+    static readonly string[] s_arrSolutions =
+    {
+        "0 1 -90|1 1 90",
+        "0 0 -90|0 2 -90|1 1 45",
+        "1 2 -45|0 1 -90|2 1 180",
+        "0 0 45|0 2 -90|1 1 90",
+        "0 2 90|0 0 -45|2 1 135",
+        "1 2 -135|0 1 -90",
+        "0 2 45|1 1 -90|2 2 90",
+        "0 1 -90|1 0 -45",
+        "0 1 -90|1 2 45",
+        "1 0 -45|0 2 90|0 0 135|2 1 -90",
+        "0 2 90|0 0 45|1 2 -135",
+        "0 0 90|2 2 -45|0 2 -135|1 1 -45",
+        "0 1 45|1 2 90|1 0 135",
+        "0 0 -45|1 2 -45|2 1 45",
+        "0 0 90|1 2 -45|2 2 90|1 0 135|0 2 -90"
+    };
+
+    /// <summary>
+    /// The drags that solve level N (1-based), each followed by the given lines.
+    /// </summary>
+    public static string Solve(int nLevel, string strAfter = "wait 2\n")
+    {
+        return string.Concat(s_arrSolutions[nLevel - 1].Split('|').Select(strMove => "rotate " + strMove + "\n")) + strAfter;
+    }
+
+    public static string NewData()
+    {
+        return Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+    }
+
+    public static string Run(string strScript, string strData = null, params string[] arrArgs)
+    {
+        ProcessStartInfo info = new ProcessStartInfo("dotnet");
+        info.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
+        info.ArgumentList.Add("--data");
+        info.ArgumentList.Add(strData ?? NewData());
+        foreach (string strArg in arrArgs)
+        {
+            info.ArgumentList.Add(strArg);
+        }
+        info.RedirectStandardInput = true;
+        info.RedirectStandardOutput = true;
+        info.UseShellExecute = false;
+        using (Process process = Process.Start(info))
+        {
+            process.StandardInput.Write(strScript);
+            process.StandardInput.Close();
+            string strOutput = process.StandardOutput.ReadToEnd();
+            process.WaitForExit();
+            return strOutput;
+        }
+    }
+
+    /// <summary>
+    /// The blocks that each "screen" command printed, in order.
+    /// </summary>
+    public static List<string> Screens(string strOutput)
+    {
+        return strOutput.Split("=== screen").Skip(1).Select(strBlock => strBlock.Split("\n===")[0]).ToList();
+    }
+}
