@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Text;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -41,7 +40,6 @@ public static class Program
 
     public static int Main(string[] args)
     {
-        Console.OutputEncoding = Encoding.UTF8;
         Application.persistentDataPath = Path.GetFullPath(Setting(args, "data", Path.Combine(Path.GetTempPath(), "game-data")));
         string[] arrScreen = Setting(args, "screen", "1080x1920").Split('x');
         Screen.width = int.Parse(arrScreen[0]);

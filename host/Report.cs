@@ -86,6 +86,10 @@ public static class Report
                 }
                 Console.WriteLine();
             }
+            if (GameObject.Find("TutorialHand(Clone)") != null)
+            {
+                Console.WriteLine("tutorial hand shown");
+            }
             HintMove hint = map.m_hintModel.IsHintEnabled() ? map.m_hintModel.GetCurrentHint() : null;
             if (hint != null)
             {
@@ -102,7 +106,7 @@ public static class Report
         {
             PlayerSave save = gameManager.m_save;
             string strPackages = string.Join(" ", Enumerable.Range(0, gameManager.m_packageContainers[0].m_packages.Count).Select(i => (i + 1) + ":" + save.GetPackageMaxLevel(i) + (save.IsPackageUnlocked(i) ? "" : "(locked)")));
-            Console.WriteLine("save: levels played " + save.GetLevelsPlayed() + ", packages " + strPackages + ", hints " + save.GetHintsAvailable() + ", tutorial " + (save.IsHintTutorialCompleted() ? "done" : "open") + ", no ads " + save.m_bNoAds + ", gdpr " + (save.m_bIsGDPRShown ? (save.m_bIsGDPRAccepted ? "accepted" : "rejected") : "not asked"));
+            Console.WriteLine("save: levels played " + save.GetLevelsPlayed() + ", packages " + strPackages + ", hints " + save.GetHintsAvailable() + ", tutorial " + (save.IsHintTutorialCompleted() ? "done" : "open") + ", no ads " + save.m_bNoAds + (save.IsHintBought() ? ", hints bought" : "") + ", rate " + (save.m_bRateEnabled ? "on" : "off") + ", gdpr " + (save.m_bIsGDPRShown ? (save.m_bIsGDPRAccepted ? "accepted" : "rejected") : "not asked"));
         }
         Console.WriteLine("===");
     }

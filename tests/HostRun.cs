@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Loader;
 
 // Starts the game's start program in its own process, as a user would, with a command script on
 // standard input, and returns what it printed.
@@ -61,6 +63,45 @@ public static class HostRun
             process.WaitForExit();
             return strOutput;
         }
+    }
+
+    class IsolatedGame : AssemblyLoadContext
+    {
+        public IsolatedGame() : base(true)
+        {
+        }
+
+        protected override Assembly Load(AssemblyName name)
+        {
+            string strPath = Path.Combine(AppContext.BaseDirectory, name.Name + ".dll");
+            return (name.Name == "Host" || name.Name == "Game" || name.Name == "Stubs") ? LoadFromAssemblyPath(strPath) : null;
+        }
+    }
+
+    /// <summary>
+    /// Runs the start program inside this test process, with its own copy of the game's statics,
+    /// after the test has set the store stand-in to paid: only test code can do that.
+    /// </summary>
+    public static string RunPaid(string strScript, string strData)
+    {
+        IsolatedGame game = new IsolatedGame();
+        game.LoadFromAssemblyName(new AssemblyName("Stubs")).GetType("StandIn").GetField("s_bPaid").SetValue(null, true);
+        TextReader oldIn = Console.In;
+        TextWriter oldOut = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetIn(new StringReader(strScript));
+        Console.SetOut(output);
+        try
+        {
+            game.LoadFromAssemblyName(new AssemblyName("Host")).GetType("Program").GetMethod("Main").Invoke(null, new object[] { new string[] { "--data", strData } });
+        }
+        finally
+        {
+            Console.SetIn(oldIn);
+            Console.SetOut(oldOut);
+            game.Unload();
+        }
+        return output.ToString();
     }
 
     /// <summary>
