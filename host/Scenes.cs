@@ -153,6 +153,7 @@ public static class Scenes
         share.m_strText = "SHARE_TEXT";
         share.m_linkToShare = "https://www.gamestudio.example/game";
         manager.AddComponent<PushNotificationService>().APP_ID = "ONESIGNAL_APP_ID_PLACEHOLDER";
+        manager.AddComponent<GameRingFactory>().m_ringConfigContainer = Assets.s_ringConfig;
 
         Canvas overlay = Canvas("OverlayCanvas");
         WindowManager windowManager = Add<WindowManager>("WindowManager", overlay.transform, Screen.width, Screen.height);

@@ -52,7 +52,6 @@ public class GameManager : MonoBehaviour {
         if (m_save.m_bGPSAutoAuthenticate)  m_socialService.Authenticate();
         new MainAnalyticsService(new List<IAnalyticsService>() { new FirebaseAnalyticsService(), new UnityAnalyticsService() });
         MainAnalyticsService.StaticReportEvent("appStart");
-        RemoteConfig.ActivateFetched();
         m_gameConfig.Initialize();
         m_dynamicLinkHandler.Initialize();
         m_crossPromo = new CrossPromoModel();
@@ -69,6 +68,7 @@ public class GameManager : MonoBehaviour {
         m_adsService.SetAdRate(m_gameConfig.m_nAdRate);
         string[] recQuota = new string[] { "startapp" }; // Adnetwork quota map
         m_adsService.Initialize(recQuota, m_save.m_bIsGDPRAccepted);
+        RemoteConfig.ActivateFetched();
     }
 
     IEnumerator ActivateFetch() {

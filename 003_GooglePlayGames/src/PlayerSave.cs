@@ -377,6 +377,7 @@ public class PlayerSave : BasePlayerSave, IPlayerSaveData
     public void SetCrossPromoClicked(string bundleID)
     {
         m_saveData.SetCrossPromoClicked(bundleID);
+        Sync();
     }
 
     public bool GetCrossPromoClicked(string bundleID)

@@ -90,11 +90,10 @@ namespace Firebase.RemoteConfig
             {
                 return false;
             }
-            bool bChanged = JsonConvert.SerializeObject(s_store.fetched) != JsonConvert.SerializeObject(s_store.active);
             s_store.active = s_store.fetched;
             s_store.fetched = null;
             Save();
-            return bChanged;
+            return true;
         }
 
         public static ConfigValue GetValue(string key)
