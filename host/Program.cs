@@ -51,7 +51,14 @@ public static class Program
         StandIn.s_lstInstalledApps = Setting(args, "installed-apps", "").Split(',', StringSplitOptions.RemoveEmptyEntries).ToList();
         Assets.LoadAll(Setting(args, "resources", FindResources()));
         Scenes.Register();
-        SceneManager.LoadScene(0);
+        if (Setting(args, "editor", null) != null)
+        {
+            Editor.Open(Setting(args, "editor", null));
+        }
+        else
+        {
+            SceneManager.LoadScene(0);
+        }
         Run(2f);
         string strLine;
         while (!Application.s_bQuitRequested && (strLine = Console.ReadLine()) != null)
@@ -84,7 +91,7 @@ public static class Program
         Input.s_keysUp.Clear();
     }
 
-    static void Run(float fSeconds)
+    internal static void Run(float fSeconds)
     {
         for (float fTime = 0; fTime < fSeconds - 1e-4f && !Application.s_bQuitRequested; fTime += c_fFrame)
         {
@@ -126,6 +133,12 @@ public static class Program
                 break;
             case "wait":
                 Run(Num(arrWords[1]));
+                break;
+            case "editor":
+                Editor.Command(arrWords);
+                break;
+            case "traceback":
+                Traceback.Print();
                 break;
             case "screen":
                 Report.Print();
@@ -185,10 +198,11 @@ public static class Program
         }
     }
 
-    static void Tap(GameObject target)
+    internal static void Tap(GameObject target)
     {
         PointerEventData pointer = new PointerEventData();
         pointer.position = target.transform.position;
+        pointer.pointerCurrentRaycast.gameObject = target;
         Input.mousePosition = target.transform.position;
         Send<IPointerDownHandler>(target, h => h.OnPointerDown(pointer));
         Frame();

@@ -25,7 +25,7 @@ public static class Scenes
         return go;
     }
 
-    static T Add<T>(string strName, Transform parent, float fWidth = 100, float fHeight = 100, float fX = 0, float fY = 0) where T : Component
+    internal static T Add<T>(string strName, Transform parent, float fWidth = 100, float fHeight = 100, float fX = 0, float fY = 0) where T : Component
     {
         return Node(strName, parent, fWidth, fHeight, fX, fY).AddComponent<T>();
     }
@@ -76,12 +76,12 @@ public static class Scenes
         return button;
     }
 
-    static void SetPrivate(object target, string strField, object value)
+    internal static void SetPrivate(object target, string strField, object value)
     {
         target.GetType().GetField(strField, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
     }
 
-    static Canvas Canvas(string strName)
+    internal static Canvas Canvas(string strName)
     {
         Canvas canvas = Add<Canvas>(strName, null, Screen.width, Screen.height);
         canvas.transform.localPosition = new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0);
@@ -362,12 +362,7 @@ public static class Scenes
             background.SetActive(i == 0);
             environment.m_environments.Add(background);
         }
-        GameRingFactory factory = Add<GameRingFactory>("RingFactory", game.transform);
-        factory.m_ringConfigContainer = Assets.s_ringConfig;
-        factory.m_ringFormationPrefab = BuildFormation();
-        factory.m_cutPrefab = Add<GameRingCut>("Cut", null, 10, 10);
-        factory.m_connectionPrefab = Add<GameConnection>("Connection", null, 100, 10);
-        factory.m_connectionPrefab.m_animationConnectionImage = Img("ConnectionFill", factory.m_connectionPrefab.transform, 0, 10);
+        BuildFactory(game.transform);
 
         LevelManager levelManager = Add<LevelManager>("LevelManager", game.transform);
         gameManager.m_levelManager = levelManager;
@@ -404,7 +399,18 @@ public static class Scenes
         return new GameObject[] { manager, canvas.gameObject };
     }
 
-    static MapView BuildMapView(Transform parent)
+    internal static GameRingFactory BuildFactory(Transform parent)
+    {
+        GameRingFactory factory = Add<GameRingFactory>("RingFactory", parent);
+        factory.m_ringConfigContainer = Assets.s_ringConfig;
+        factory.m_ringFormationPrefab = BuildFormation();
+        factory.m_cutPrefab = Add<GameRingCut>("Cut", null, 10, 10);
+        factory.m_connectionPrefab = Add<GameConnection>("Connection", null, 100, 10);
+        factory.m_connectionPrefab.m_animationConnectionImage = Img("ConnectionFill", factory.m_connectionPrefab.transform, 0, 10);
+        return factory;
+    }
+
+    internal static MapView BuildMapView(Transform parent)
     {
         MapView map = Add<MapView>("Map", parent, Screen.width, Screen.height);
         map.m_transform = map.transform;

@@ -324,4 +324,20 @@ public class HintModel
     {
 		return m_bEnabled;
     }
+
+	public int GetHintsAvailable()
+	{
+		return m_hints.Count;
+	}
+
+	public HintMove GetHint(int nID)
+	{
+		return m_hints[nID];
+	}
+
+	// The moves made since the last reset become the level's hints.
+	public void CaptureMoves()
+	{
+		m_hints = new List<HintMove>(m_moves);
+	}
 }

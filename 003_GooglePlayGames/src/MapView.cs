@@ -335,22 +335,22 @@ public class MapView : MonoBehaviour, IPointerUpHandler, IPointerDownHandler, IB
 
 	public int GetHintsAvailable()
 	{
-		return -1;
+		return m_hintModel.GetHintsAvailable();
 	}
 
 	public HintMove GetHint(int nID)
 	{
-		return null;
+		return m_hintModel.GetHint(nID);
 	}
 
 	public void StartHintsCapture()
 	{
-
+		m_hintModel.OnLevelReset();
 	}
 
 	public void EndHintsCapture()
 	{
-
+		m_hintModel.CaptureMoves();
 	}
 
 	public void OnPointerDown(PointerEventData eventData)

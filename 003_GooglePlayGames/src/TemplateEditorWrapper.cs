@@ -67,6 +67,27 @@ public class TemplateEditorWrapper : LevelManagerInterface, IPointerUpHandler, I
 
 	public void OnPointerDown(PointerEventData eventData)
 	{		
+		for (int i = 0; i < m_mapView.GetRingsAvailable(); i++)
+		{
+			GameRingFormation formation = m_mapView.GetRingFormationAt(i);
+			if (formation.IsSelected(eventData.pointerCurrentRaycast.gameObject))
+			{
+				if (m_nSelectedRings.first == -1)
+				{
+					m_nSelectedRings.first = i;
+				}
+				else
+				{
+					// A third pick replaces the second one.
+					if (m_nSelectedRings.second != -1)
+					{
+						m_mapView.GetRingFormationAt(m_nSelectedRings.second).OnEditorDeselected();
+					}
+					m_nSelectedRings.second = i;
+				}
+				formation.OnEditorSelected();
+			}
+		}
 	}
 
 	public void Clear()
@@ -78,7 +99,13 @@ public class TemplateEditorWrapper : LevelManagerInterface, IPointerUpHandler, I
 
 	public void LoadLevelTemplate(string fileName)
 	{
-	    
+	    m_level = LoadAsset(TEMPLATES_LEVELS_DIR + fileName + ".asset");
+	    Clear();
+	    for (int i = 0; i < m_level.m_tiles.Count; i++)
+	    {
+	        AddRingFormation();
+	        m_mapView.LoadFromTemplate(i, m_level.m_tiles[i]);
+	    }
 	}
 
 	// -------------------- Private - Level Save and Load ------------------
@@ -151,16 +178,27 @@ public class TemplateEditorWrapper : LevelManagerInterface, IPointerUpHandler, I
 		// instance instead of editing the loaded one.
 		m_level = null; 
 		PopulateScriptableObject();
+		System.IO.File.WriteAllText(filePath, JsonUtility.ToJson(m_level));
+	}
+
+	private LevelObject LoadAsset(string filePath)
+	{
+		LevelObject level = ScriptableObject.CreateInstance<LevelObject>();
+		JsonUtility.FromJsonOverwrite(System.IO.File.ReadAllText(filePath), level);
+		return level;
 	}
 
 	public void SaveLevel(string fileName)
 	{
 		m_fileName = fileName;
+		SaveAsset(LEVELS_DIR + fileName + ".asset");
 	}
 
 	public void LoadLevel(string fileName)
 	{
-
+		m_level = LoadAsset(LEVELS_DIR + fileName + ".asset");
+		Clear();
+		m_mapView.LoadLevel(m_level);
 	}
 
 	public void SaveLevelTemplate(string fileName)
@@ -177,6 +215,8 @@ public class TemplateEditorWrapper : LevelManagerInterface, IPointerUpHandler, I
 
 	public void EndHintsCapture()
 	{
+		m_bCaptureHints = false;
+		m_mapView.EndHintsCapture();
 	}
 
 	public void RefreshCuts()

@@ -25,8 +25,14 @@ namespace UnityEngine.EventSystems
         void OnBeginDrag(PointerEventData eventData);
     }
 
+    public struct RaycastResult
+    {
+        public GameObject gameObject;
+    }
+
     public class PointerEventData
     {
         public Vector2 position;
+        public RaycastResult pointerCurrentRaycast;
     }
 }
