@@ -35,11 +35,7 @@ public static class Editor
         gameManager.m_soundService = manager.AddComponent<SoundService>();
         gameManager.m_soundService.m_ringSource = new GameObject("RingSound").AddComponent<AudioSource>();
         gameManager.m_soundService.m_ringSource.transform.SetParent(manager.transform);
-        gameManager.m_soundService.m_ringLoopSounds = new System.Collections.Generic.List<AudioClip>();
-        for (int i = 0; i < 8; i++)
-        {
-            gameManager.m_soundService.m_ringLoopSounds.Add(new AudioClip { name = "ringLoop" + i });
-        }
+        gameManager.m_soundService.m_ringLoopSounds = Scenes.RingLoopSounds();
         Scenes.SetPrivate(manager.AddComponent<LocalizationService>(), "m_parameters", Assets.s_localization);
         Canvas canvas = Scenes.Canvas("Canvas");
         Scenes.BuildFactory(canvas.transform);

@@ -163,23 +163,11 @@ public static class Program
         return found;
     }
 
-    static T Handler<T>(GameObject go) where T : class
-    {
-        for (Transform t = go.transform; t != null; t = t.parent)
-        {
-            if (t.GetComponent<T>() != null)
-            {
-                return t.GetComponent<T>();
-            }
-        }
-        return null;
-    }
-
     static void Send<T>(GameObject target, Action<T> send) where T : class
     {
         for (Transform t = target.transform; t != null; t = t.parent)
         {
-            List<T> handlers = t.gameObject.GetComponentsInChildren<T>().Where(h => ((Component)(object)h).gameObject == t.gameObject).ToList();
+            List<T> handlers = t.gameObject.GetComponents<T>();
             if (handlers.Count > 0)
             {
                 foreach (T handler in handlers)

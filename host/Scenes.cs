@@ -114,10 +114,8 @@ public static class Scenes
 
     static GameObject[] BuildBoot()
     {
-        GameObject manager = new GameObject("GameManager");
-        GameManager gameManager = manager.AddComponent<GameManager>();
-        gameManager.m_gameConfig = Assets.s_gameConfig;
-        gameManager.m_packageContainers = new List<PackageObjectContainer> { Assets.s_packages };
+        GameObject manager;
+        GameManager gameManager = SceneGameManager(out manager);
         gameManager.m_save = manager.AddComponent<PlayerSave>();
         gameManager.m_soundService = manager.AddComponent<SoundService>();
         gameManager.m_soundService.m_musicSource = new GameObject("Music").AddComponent<AudioSource>();
@@ -127,11 +125,7 @@ public static class Scenes
         gameManager.m_soundService.m_musicSource.clip = new AudioClip { name = "music" };
         gameManager.m_soundService.m_buttonSound = new AudioClip { name = "click" };
         gameManager.m_soundService.m_winSound = new List<AudioClip> { new AudioClip { name = "win1" }, new AudioClip { name = "win2" } };
-        gameManager.m_soundService.m_ringLoopSounds = new List<AudioClip>();
-        for (int i = 0; i < 8; i++)
-        {
-            gameManager.m_soundService.m_ringLoopSounds.Add(new AudioClip { name = "ringLoop" + i });
-        }
+        gameManager.m_soundService.m_ringLoopSounds = RingLoopSounds();
         foreach (AudioSource source in new AudioSource[] { gameManager.m_soundService.m_musicSource, gameManager.m_soundService.m_ringSource, gameManager.m_soundService.m_winSource, gameManager.m_soundService.m_sfxSource })
         {
             source.transform.SetParent(manager.transform);
@@ -256,6 +250,16 @@ public static class Scenes
         puzzle.m_solutionButton = Btn<ButtonText>("PuzzleSolution", puzzle.transform, -200, -450, "PUZZLE_SOLUTION");
         puzzle.m_noThanksButton = Btn<ButtonText>("PuzzleNoThanks", puzzle.transform, 200, -450, "PUZZLE_NO_THANKS");
         factory.m_puzzlePrefab = puzzle;
+    }
+
+    internal static List<AudioClip> RingLoopSounds()
+    {
+        List<AudioClip> sounds = new List<AudioClip>();
+        for (int i = 0; i < 8; i++)
+        {
+            sounds.Add(new AudioClip { name = "ringLoop" + i });
+        }
+        return sounds;
     }
 
     static GameManager SceneGameManager(out GameObject root)

@@ -37,6 +37,21 @@ public static class HostRun
         return string.Concat(s_arrSolutions[nLevel - 1].Split('|').Select(strMove => "rotate " + strMove + "\n")) + strAfter;
     }
 
+    /// <summary>
+    /// A data folder in which a first start has accepted the terms and won the first N levels.
+    /// </summary>
+    public static string Played(int nLevels)
+    {
+        string strData = NewData();
+        string strScript = "tap GDPRAccept\n";
+        for (int nLevel = 1; nLevel <= nLevels; nLevel++)
+        {
+            strScript += Solve(nLevel, "wait 3\ntap EndScreen\n");
+        }
+        Run(strScript, strData);
+        return strData;
+    }
+
     public static string NewData()
     {
         return Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));

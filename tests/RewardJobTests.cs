@@ -6,18 +6,6 @@ using static HostRun;
 // One test a job for hints, rewards, ads and purchases, each run from the start with a command script.
 public class RewardJobTests
 {
-    static string Played(int nLevels, string strData = null)
-    {
-        strData = strData ?? NewData();
-        string strScript = "tap GDPRAccept\n";
-        for (int nLevel = 1; nLevel <= nLevels; nLevel++)
-        {
-            strScript += Solve(nLevel, "wait 3\ntap EndScreen\n");
-        }
-        Run(strScript, strData);
-        return strData;
-    }
-
     [Fact]
     public void LockedPackageOpensTheUnlockWindowAndOnlyAPaidPurchaseUnlocksIt()
     {

@@ -46,18 +46,6 @@ public class StartJobTests
         Assert.Contains("levels played 15, packages 1:10 2:5,", screens[3]);
     }
 
-    static string Played(int nLevels)
-    {
-        string strData = NewData();
-        string strScript = "tap GDPRAccept\n";
-        for (int nLevel = 1; nLevel <= nLevels; nLevel++)
-        {
-            strScript += Solve(nLevel, "wait 3\ntap EndScreen\n");
-        }
-        Run(strScript, strData);
-        return strData;
-    }
-
     [Fact]
     public void PackageMenuShowsProgressLockAndDifficultyAndSwipesBetweenPackages()
     {

@@ -33,16 +33,9 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform
-    {
-        Android,
-        IPhonePlayer
-    }
-
     public static class Application
     {
         public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "game-data");
-        public static RuntimePlatform platform = RuntimePlatform.Android;
         public static bool s_bQuitRequested;
 
         public static void OpenURL(string strUrl)
@@ -129,14 +122,6 @@ namespace UnityEngine
             return Values.TryGetValue(strKey, out strValue) ? strValue : strDefault;
         }
 
-        public static bool HasKey(string strKey)
-        {
-            return Values.ContainsKey(strKey);
-        }
-
-        public static void Save()
-        {
-        }
     }
 
     public static class JsonUtility

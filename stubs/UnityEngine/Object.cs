@@ -81,11 +81,6 @@ namespace UnityEngine
             obj.m_bDestroyed = true;
         }
 
-        public static void Destroy(Object obj, float fDelay)
-        {
-            Destroy(obj);
-        }
-
         public static void DontDestroyOnLoad(Object obj)
         {
             GameObject go = obj as GameObject ?? ((Component)obj).gameObject;
@@ -325,10 +320,6 @@ namespace UnityEngine
             return m_gameObject.GetComponentInParent<T>();
         }
 
-        public T GetComponentInChildren<T>()
-        {
-            return m_gameObject.GetComponentInChildren<T>();
-        }
     }
 
     public class Behaviour : Component
@@ -468,17 +459,7 @@ namespace UnityEngine
             return default(T);
         }
 
-        public T GetComponentInChildren<T>()
-        {
-            T found = GetComponent<T>();
-            for (int i = 0; found == null && i < m_transform.m_children.Count; i++)
-            {
-                found = m_transform.m_children[i].gameObject.GetComponentInChildren<T>();
-            }
-            return found;
-        }
-
-        public List<T> GetComponentsInChildren<T>()
+        public List<T> GetComponents<T>()
         {
             List<T> found = new List<T>();
             foreach (Component component in m_components)
@@ -488,6 +469,12 @@ namespace UnityEngine
                     found.Add((T)(object)component);
                 }
             }
+            return found;
+        }
+
+        public List<T> GetComponentsInChildren<T>()
+        {
+            List<T> found = GetComponents<T>();
             foreach (Transform child in m_transform.m_children)
             {
                 found.AddRange(child.gameObject.GetComponentsInChildren<T>());

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable<Transform>
+    public class Transform : Component
     {
         internal List<Transform> m_children = new List<Transform>();
         Transform m_parent;
@@ -20,17 +20,10 @@ namespace UnityEngine
         }
 
         public Transform root { get { return m_parent == null ? this : m_parent.root; } }
-        public int childCount { get { return m_children.Count; } }
         public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; } }
         public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value; } }
         public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
-
-        public Vector3 localEulerAngles
-        {
-            get { return m_localRotation.eulerAngles; }
-            set { m_localRotation = Quaternion.Euler(value); }
-        }
 
         public Vector3 position
         {
@@ -47,7 +40,6 @@ namespace UnityEngine
         public Vector3 eulerAngles
         {
             get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
         }
 
         public Vector3 lossyScale
@@ -105,11 +97,6 @@ namespace UnityEngine
             Rotate(euler.x, euler.y, euler.z);
         }
 
-        public Transform GetChild(int nIndex)
-        {
-            return m_children[nIndex];
-        }
-
         public int GetSiblingIndex()
         {
             return m_parent == null ? 0 : m_parent.m_children.IndexOf(this);
@@ -132,21 +119,6 @@ namespace UnityEngine
         public void SetAsLastSibling()
         {
             SetSiblingIndex(int.MaxValue);
-        }
-
-        public Transform Find(string strName)
-        {
-            return m_children.Find(child => child.name == strName);
-        }
-
-        public IEnumerator<Transform> GetEnumerator()
-        {
-            return new List<Transform>(m_children).GetEnumerator();
-        }
-
-        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
         }
 
         internal virtual void CopyPoseTo(Transform target)
