@@ -2,7 +2,6 @@
 // view, run in the project folder DIR as Unity's editor runs in its project, so the editor's level
 // and template paths land there. Its UI callbacks are reached by typed "editor ..." commands.
 using System;
-using System.Globalization;
 using System.IO;
 using UnityEngine;
 using UnityEngine.Audio;
@@ -99,11 +98,6 @@ public static class Editor
         Program.Run(1f);
     }
 
-    static string F(float f)
-    {
-        return f.ToString("0.#", CultureInfo.InvariantCulture);
-    }
-
     /// <summary>
     /// What the editor's map holds beyond the screen's report: positions, lit stars and the hints.
     /// </summary>
@@ -112,12 +106,11 @@ public static class Editor
         for (int i = 0; i < map.GetRingsAvailable(); i++)
         {
             GameRingFormation formation = map.GetRingFormationAt(i);
-            Console.WriteLine("formation " + i + " at " + F(formation.GetPosition().x) + " " + F(formation.GetPosition().y) + (formation.m_star.m_glow.gameObject.activeSelf ? " star lit" : ""));
+            Console.WriteLine("formation " + i + " at " + Report.F(formation.GetPosition().x) + " " + Report.F(formation.GetPosition().y) + (formation.m_star.m_glow.gameObject.activeSelf ? " star lit" : ""));
         }
         for (int i = 0; i < map.GetHintsAvailable(); i++)
         {
-            HintMove hint = map.GetHint(i);
-            Console.WriteLine("hint " + i + ": formation " + hint.m_nRingFormationNo + " ring " + hint.m_nRingNo + " from " + F(hint.m_fStartRotation) + " to " + F(hint.m_fEndRotation) + (hint.m_bCounterClockwise ? " counter-clockwise" : " clockwise"));
+            Console.WriteLine("hint " + i + ": " + Report.Hint(map.GetHint(i)));
         }
     }
 }

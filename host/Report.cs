@@ -9,9 +9,14 @@ using UnityEngine.UI;
 
 public static class Report
 {
-    static string F(float f)
+    internal static string F(float f)
     {
         return f.ToString("0.#", CultureInfo.InvariantCulture);
+    }
+
+    internal static string Hint(HintMove hint)
+    {
+        return "formation " + hint.m_nRingFormationNo + " ring " + hint.m_nRingNo + " from " + F(hint.m_fStartRotation) + " to " + F(hint.m_fEndRotation) + (hint.m_bCounterClockwise ? " counter-clockwise" : " clockwise");
     }
 
     static System.Collections.Generic.IEnumerable<T> Live<T>() where T : Component
@@ -93,7 +98,7 @@ public static class Report
             HintMove hint = map.m_hintModel.IsHintEnabled() ? map.m_hintModel.GetCurrentHint() : null;
             if (hint != null)
             {
-                Console.WriteLine("hint: formation " + hint.m_nRingFormationNo + " ring " + hint.m_nRingNo + " from " + F(hint.m_fStartRotation) + " to " + F(hint.m_fEndRotation) + (hint.m_bCounterClockwise ? " counter-clockwise" : " clockwise"));
+                Console.WriteLine("hint: " + Hint(hint));
             }
             for (int i = 0; i < map.GetConnectionsAvailable(); i++)
             {

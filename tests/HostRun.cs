@@ -38,23 +38,41 @@ public static class HostRun
     }
 
     /// <summary>
+    /// The script that wins levels N to M, each from its start to the next level's.
+    /// </summary>
+    public static string Wins(int nFirst, int nLast)
+    {
+        return string.Concat(Enumerable.Range(nFirst, nLast - nFirst + 1).Select(nLevel => Solve(nLevel, "wait 3\ntap EndScreen\n")));
+    }
+
+    /// <summary>
     /// A data folder in which a first start has accepted the terms and won the first N levels.
     /// </summary>
     public static string Played(int nLevels)
     {
         string strData = NewData();
-        string strScript = "tap GDPRAccept\n";
-        for (int nLevel = 1; nLevel <= nLevels; nLevel++)
-        {
-            strScript += Solve(nLevel, "wait 3\ntap EndScreen\n");
-        }
-        Run(strScript, strData);
+        Run("tap GDPRAccept\n" + Wins(1, nLevels), strData);
         return strData;
     }
 
     public static string NewData()
     {
         return Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+    }
+
+    /// <summary>
+    /// A new folder holding a copy of every file under the given one.
+    /// </summary>
+    public static string CopyOf(string strFolder)
+    {
+        string strCopy = NewData();
+        foreach (string strFile in Directory.GetFiles(strFolder, "*", SearchOption.AllDirectories))
+        {
+            string strTarget = Path.Combine(strCopy, Path.GetRelativePath(strFolder, strFile));
+            Directory.CreateDirectory(Path.GetDirectoryName(strTarget));
+            File.Copy(strFile, strTarget);
+        }
+        return strCopy;
     }
 
     public static string Run(string strScript, string strData = null, params string[] arrArgs)

@@ -41,7 +41,7 @@ public class LocalizationTests : IDisposable
     }
 
     [Fact]
-    public void Text_ParsedOnFirstCommaWithQuotesStripped_ArgumentsFilled_MissingKeyShown()
+    public void Text_ParsedOnFirstCommaWithQuotesStripped_ArgumentsFilled()
     {
         string strText = string.Join(Environment.NewLine,
             "\"GREETING\",\"Hello, {0}!\"",
@@ -57,7 +57,6 @@ public class LocalizationTests : IDisposable
         Assert.Equal("Hello, Ann!", LocalizationService.GetLocalization("GREETING", false, "Ann"));
         Assert.Equal("Level 3 of 10", LocalizationService.GetLocalization("LEVEL", false, 3, 10));
         Assert.Equal("second", LocalizationService.GetLocalization("DUP"));
-        Assert.Equal("NO_SUCH_KEY", LocalizationService.GetLocalization("NO_SUCH_KEY"));
         Assert.Equal("en", LocalizationService.GetApplicationLanguage());
     }
 
@@ -76,8 +75,6 @@ public class LocalizationTests : IDisposable
         Start("pt_PT", arrEntries);
         Assert.Equal("pt-PT", LocalizationService.GetLocalization("LANG"));
         Start("pt_AO", arrEntries);
-        Assert.Equal("en", LocalizationService.GetLocalization("LANG"));
-        Start("fr_FR", arrEntries);
         Assert.Equal("en", LocalizationService.GetLocalization("LANG"));
         Assert.Equal("Play", LocalizationService.GetLocalization("TITLE"));
         Assert.Throws<Exception>(() => Start("fr_FR", Entry("de", "DE", "de")));

@@ -73,12 +73,7 @@ public class RewardJobTests
     [Fact]
     public void InterstitialsFollowTheAdFreeLevelsTheRateAndFocusAndNeverComeWithNoAds()
     {
-        string strScript = "tap GDPRAccept\n";
-        for (int nLevel = 1; nLevel <= 6; nLevel++)
-        {
-            strScript += Solve(nLevel, "wait 3\ntap EndScreen\n") + (nLevel == 4 ? "screen\n" : "");
-        }
-        string strOutput = Run(strScript + "focus off\nfocus on\nfocus off\nfocus on\n");
+        string strOutput = Run("tap GDPRAccept\n" + Wins(1, 4) + "screen\n" + Wins(5, 6) + "focus off\nfocus on\nfocus off\nfocus on\n");
         string[] arrParts = strOutput.Split("=== screen");
         Assert.Equal(0, Occurrences(arrParts[0].Substring(0, arrParts[0].LastIndexOf("> tap EndScreen")), "Appodeal show interstitial"));
         Assert.Equal(3, Occurrences(strOutput, "Appodeal show interstitial"));
@@ -87,21 +82,10 @@ public class RewardJobTests
         Assert.Contains("IAPWindow", arrParts[1]);
 
         string strPaid = RunPaid("tap PackagePlay\ntap 2\ntap MenuButton\ntap NoAdsButton\ntap IAPBuy1\nwait 1\ntap CloseMenuButton\ntap TooltipOk\n"
-            + Solve(2, "wait 3\ntap EndScreen\n") + Solve(3, "wait 6\ntap EndScreen\n") + Solve(4, "wait 3\ntap EndScreen\n") + Solve(5, "wait 3\ntap EndScreen\nscreen\n"), Played(1));
+            + Solve(2, "wait 3\ntap EndScreen\n") + Solve(3, "wait 6\ntap EndScreen\n") + Wins(4, 5) + "screen\n", Played(1));
         Assert.Contains("levels played 5,", Screens(strPaid)[0]);
         Assert.Contains("no ads True", Screens(strPaid)[0]);
         Assert.Equal(0, Occurrences(strPaid, "Appodeal show interstitial"));
-    }
-
-    static string CopyOf(string strData)
-    {
-        string strCopy = NewData();
-        System.IO.Directory.CreateDirectory(strCopy);
-        foreach (string strFile in System.IO.Directory.GetFiles(strData))
-        {
-            System.IO.File.Copy(strFile, System.IO.Path.Combine(strCopy, System.IO.Path.GetFileName(strFile)));
-        }
-        return strCopy;
     }
 
     [Fact]

@@ -160,14 +160,7 @@ public class ServiceJobTests
         {
             strResources = Path.GetDirectoryName(strResources.TrimEnd('/'));
         }
-        strResources = Path.Combine(strResources, "003_GooglePlayGames", "Assets", "Resources");
-        string strCopy = NewData();
-        foreach (string strFile in Directory.GetFiles(strResources, "*", SearchOption.AllDirectories))
-        {
-            string strTarget = Path.Combine(strCopy, Path.GetRelativePath(strResources, strFile));
-            Directory.CreateDirectory(Path.GetDirectoryName(strTarget));
-            File.Copy(strFile, strTarget);
-        }
+        string strCopy = CopyOf(Path.Combine(strResources, "003_GooglePlayGames", "Assets", "Resources"));
         string strGerman = Path.Combine(strCopy, "Localization", "de_DE.txt");
         File.WriteAllText(strGerman, string.Join("\n", File.ReadAllLines(strGerman).Where(strLine => !strLine.Contains("GDPR_TITLE"))));
         Assert.Contains("text GDPRTitle: GDPR_TITLE", Run("screen\n", null, "--language", "de_DE", "--resources", strCopy));

@@ -26,12 +26,7 @@ public class StartJobTests
     [Fact]
     public void WinningLevelsShowsTheEndScreenAndLeadsOnToTheNextPackageAndTheEnd()
     {
-        string strScript = "tap GDPRAccept\n" + Solve(1, "wait 2\nscreen\ntap EndScreen\nscreen\n");
-        for (int nLevel = 2; nLevel <= 15; nLevel++)
-        {
-            strScript += Solve(nLevel, "wait 3\ntap EndScreen\n") + (nLevel == 10 ? "screen\n" : "");
-        }
-        string strOutput = Run(strScript + "wait 3\nscreen\n");
+        string strOutput = Run("tap GDPRAccept\n" + Solve(1, "wait 2\nscreen\ntap EndScreen\nscreen\n") + Wins(2, 10) + "screen\n" + Wins(11, 15) + "wait 3\nscreen\n");
         List<string> screens = Screens(strOutput);
         Assert.Contains("formation 0 locked", screens[0]);
         Assert.Contains("connection 0-1 lit", screens[0]);

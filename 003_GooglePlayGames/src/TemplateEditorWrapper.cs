@@ -99,13 +99,13 @@ public class TemplateEditorWrapper : LevelManagerInterface, IPointerUpHandler, I
 
 	public void LoadLevelTemplate(string fileName)
 	{
-	    m_level = LoadAsset(TEMPLATES_LEVELS_DIR + fileName + ".asset");
-	    Clear();
-	    for (int i = 0; i < m_level.m_tiles.Count; i++)
-	    {
-	        AddRingFormation();
-	        m_mapView.LoadFromTemplate(i, m_level.m_tiles[i]);
-	    }
+		m_level = LoadAsset(TEMPLATES_LEVELS_DIR + fileName + ".asset");
+		Clear();
+		for (int i = 0; i < m_level.m_tiles.Count; i++)
+		{
+			AddRingFormation();
+			m_mapView.LoadFromTemplate(i, m_level.m_tiles[i]);
+		}
 	}
 
 	// -------------------- Private - Level Save and Load ------------------

@@ -13,7 +13,6 @@ namespace Firebase.RemoteConfig
     public enum ValueSource
     {
         StaticValue,
-        DefaultValue,
         RemoteValue
     }
 

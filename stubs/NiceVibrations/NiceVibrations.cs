@@ -5,13 +5,7 @@ namespace MoreMountains.NiceVibrations
 {
     public enum HapticTypes
     {
-        Selection,
-        Success,
-        Warning,
-        Failure,
-        LightImpact,
-        MediumImpact,
-        HeavyImpact
+        LightImpact
     }
 
     public static class MMVibrationManager

@@ -20,11 +20,6 @@ namespace UnityEngine
     {
         private float m_fAlpha = 1f;
 
-        public float GetAlpha()
-        {
-            return m_fAlpha;
-        }
-
         public void SetAlpha(float fAlpha)
         {
             m_fAlpha = fAlpha;

@@ -16,8 +16,6 @@ namespace UnityEngine.Events
         List<UnityAction> m_listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { m_listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { m_listeners.Remove(call); }
-        public void RemoveAllListeners() { m_listeners.Clear(); }
 
         public void Invoke()
         {
@@ -34,8 +32,6 @@ namespace UnityEngine.Events
         List<UnityAction<T0>> m_listeners = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) { m_listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { m_listeners.Remove(call); }
-        public void RemoveAllListeners() { m_listeners.Clear(); }
 
         public void Invoke(T0 arg0)
         {
@@ -52,8 +48,6 @@ namespace UnityEngine.Events
         List<UnityAction<T0, T1>> m_listeners = new List<UnityAction<T0, T1>>();
 
         public void AddListener(UnityAction<T0, T1> call) { m_listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { m_listeners.Remove(call); }
-        public void RemoveAllListeners() { m_listeners.Clear(); }
 
         public void Invoke(T0 arg0, T1 arg1)
         {

@@ -62,17 +62,9 @@ namespace UnityEngine
         public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
         public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
-        public static Vector3 up { get { return new Vector3(0, 1, 0); } }
         public float magnitude { get { return (float)Math.Sqrt(x * x + y * y + z * z); } }
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
         public Vector3 normalized { get { float fLen = magnitude; return fLen > 1e-5f ? this / fLen : zero; } }
-
-        public void Set(float fX, float fY, float fZ)
-        {
-            x = fX;
-            y = fY;
-            z = fZ;
-        }
 
         public static float Dot(Vector3 a, Vector3 b)
         {

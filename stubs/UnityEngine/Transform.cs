@@ -23,7 +23,6 @@ namespace UnityEngine
         public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; } }
         public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value; } }
         public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
 
         public Vector3 position
         {
@@ -90,11 +89,6 @@ namespace UnityEngine
         public void Rotate(float fX, float fY, float fZ)
         {
             m_localRotation = m_localRotation * Quaternion.Euler(fX, fY, fZ);
-        }
-
-        public void Rotate(Vector3 euler)
-        {
-            Rotate(euler.x, euler.y, euler.z);
         }
 
         public int GetSiblingIndex()
