@@ -152,15 +152,30 @@ public static class Program
         return !Application.s_bQuitRequested;
     }
 
+    /// <summary>
+    /// Of the active objects with that name (else the buttons with that label), the one on the
+    /// screen nearest its centre; the latest made where they stand alike.
+    /// </summary>
     static GameObject Find(string strName)
     {
-        List<GameObject> live = GameObject.GetLiveObjects().Where(go => go.activeInHierarchy).ToList();
-        GameObject found = live.LastOrDefault(go => go.name == strName) ?? live.LastOrDefault(go => go.GetComponent<ButtonBase>() != null && go.GetComponentsInChildren<Text>().Any(text => text.text == strName));
+        List<GameObject> live = GameObject.GetLiveObjects().Where(go => go.activeInHierarchy && OnScreen(go.transform.position)).Reverse().ToList();
+        Vector3 centre = new Vector3(Screen.width * 0.5f, Screen.height * 0.5f, 0);
+        List<GameObject> named = live.Where(go => go.name == strName).ToList();
+        if (named.Count == 0)
+        {
+            named = live.Where(go => go.GetComponent<ButtonBase>() != null && go.GetComponentsInChildren<Text>().Any(text => text.text == strName)).ToList();
+        }
+        GameObject found = named.OrderBy(go => (go.transform.position - centre).sqrMagnitude).FirstOrDefault();
         if (found == null)
         {
             throw new Exception("no visible object named " + strName);
         }
         return found;
+    }
+
+    static bool OnScreen(Vector3 position)
+    {
+        return position.x >= 0 && position.x <= Screen.width && position.y >= 0 && position.y <= Screen.height;
     }
 
     static void Send<T>(GameObject target, Action<T> send) where T : class

@@ -140,7 +140,6 @@ public static class Scenes
         gameManager.m_notificationService.m_notificationConfig = Assets.s_notificationConfig;
         gameManager.m_facebookService = manager.AddComponent<FacebookService>();
         SetPrivate(manager.AddComponent<LocalizationService>(), "m_parameters", Assets.s_localization);
-        SetPrivate(manager.GetComponent<LocalizationService>(), "m_strOverrideLanguage", StandIn.s_strLanguage ?? string.Empty);
         manager.AddComponent<CrossPromo>();
         ShareService share = manager.AddComponent<ShareService>();
         share.m_strTitle = "Share";
@@ -447,6 +446,7 @@ public static class Scenes
         formation.m_star = Add<GameStar>("Star", formation.transform, 60, 60);
         formation.m_star.gameObject.AddComponent<Image>();
         formation.m_star.m_glow = Img("StarGlow", formation.m_star.transform, 90, 90);
+        formation.m_star.m_glow.gameObject.SetActive(false);
         formation.m_rippleAnim = Add<RippleAnim>("Ripple", formation.transform, 400, 400);
         formation.m_rippleAnim.m_ripplePrefab = Img("RippleImage", null, 400, 400);
         formation.m_rippleAnim.m_fMaxRippleScale = 2f;

@@ -21,15 +21,17 @@ public class EditorTests
         string strProject = NewData();
         Directory.CreateDirectory(Path.Combine(strProject, "Assets", "Resources", "Levels"));
         Directory.CreateDirectory(Path.Combine(strProject, "Assets", "Resources", "LevelTemplates"));
-        string strOutput = Run("editor add\neditor add\neditor save Level\neditor load Level\n" +
-            "editor select 0\neditor select 1\neditor show\neditor connect\n" +
+        string strOutput = Run("editor add\neditor add\neditor show\neditor save Level\neditor load Level\n" +
+            "editor select 0\neditor show\neditor select 1\neditor connect\n" +
             "editor capture start\nrotate 0 0 90\nrotate 1 1 -45\neditor capture end\nscreen\neditor show\n" +
             "editor save Level\neditor clear\nscreen\neditor load Level\nscreen\neditor show\n" +
             "editor template save Layout\neditor clear\neditor template load Layout\nscreen\neditor show\n", null, "--editor", strProject);
 
-        string[] selected = After(strOutput, "editor show", 0);
-        Assert.Equal(2, selected.Count(strLine => strLine.StartsWith("formation") && strLine.EndsWith("star lit")));
-        string[] captured = After(strOutput, "editor show", 1);
+        Assert.DoesNotContain(After(strOutput, "editor show", 0), strLine => strLine.EndsWith("star lit"));
+        string[] selected = After(strOutput, "editor show", 1);
+        Assert.EndsWith("star lit", selected[0]);
+        Assert.DoesNotContain("star lit", selected[1]);
+        string[] captured = After(strOutput, "editor show", 2);
         Assert.Contains("hint 0: formation 0 ring 0 from 0 to 90 counter-clockwise", captured);
         Assert.Contains("hint 1: formation 1 ring 1 from 90 to 45 clockwise", captured);
         Assert.True(File.Exists(Path.Combine(strProject, "Assets", "Resources", "Levels", "Level.asset")));
@@ -38,13 +40,13 @@ public class EditorTests
         Assert.DoesNotContain("formation", screens[1]);
         Assert.Contains("formation 1 open", screens[2]);
         Assert.Contains("connection 0-1", screens[2]);
-        string[] loaded = After(strOutput, "editor show", 2);
+        string[] loaded = After(strOutput, "editor show", 3);
         Assert.Equal(captured.Select(strLine => strLine.Replace(" star lit", "")), loaded);
 
         Assert.True(File.Exists(Path.Combine(strProject, "Assets", "Resources", "LevelTemplates", "Layout.asset")));
         Assert.Contains("formation 1 open", screens[3]);
         Assert.DoesNotContain("connection", screens[3]);
-        string[] template = After(strOutput, "editor show", 3);
+        string[] template = After(strOutput, "editor show", 4);
         Assert.Equal(loaded.Where(strLine => strLine.StartsWith("formation")), template.Where(strLine => strLine.StartsWith("formation")).Select(strLine => strLine.Replace(" star lit", "")));
     }
 

@@ -81,7 +81,7 @@ public class RewardJobTests
         Assert.Equal(1, Occurrences(strOutput, "FirebaseAnalytics event iapWindowShown"));
         Assert.Contains("IAPWindow", arrParts[1]);
 
-        string strPaid = RunPaid("tap PackagePlay\ntap 2\ntap MenuButton\ntap NoAdsButton\ntap IAPBuy1\nwait 1\ntap CloseMenuButton\ntap TooltipOk\n"
+        string strPaid = RunPaid("tap PackagePlay\ntap 2\ntap TooltipOk\ntap MenuButton\ntap NoAdsButton\ntap IAPBuy1\nwait 1\ntap CloseMenuButton\n"
             + Solve(2, "wait 3\ntap EndScreen\n") + Solve(3, "wait 6\ntap EndScreen\n") + Wins(4, 5) + "screen\n", Played(1));
         Assert.Contains("levels played 5,", Screens(strPaid)[0]);
         Assert.Contains("no ads True", Screens(strPaid)[0]);
@@ -107,7 +107,7 @@ public class RewardJobTests
     [Fact]
     public void InAppPurchasesFailUnpaidWithAnErrorAndGiveTheirProductWhenPaid()
     {
-        string strScript = "tap PackagePlay\ntap 2\ntap MenuButton\ntap NoAdsButton\nscreen\ntap IAPBuy3\nwait 1\nscreen\n";
+        string strScript = "tap PackagePlay\ntap 2\ntap TooltipOk\ntap MenuButton\ntap NoAdsButton\nscreen\ntap IAPBuy3\nwait 1\nscreen\n";
         List<string> unpaid = Screens(Run(strScript + "tap MessageYes\ntap NoAdsButton\ntap IAPNever\nscreen\n", Played(1)));
         Assert.Contains("windows: IAPWindow", unpaid[0]);
         Assert.Contains("text MessageText: Something went wrong", unpaid[1]);

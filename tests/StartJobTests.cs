@@ -42,9 +42,9 @@ public class StartJobTests
     }
 
     [Fact]
-    public void PackageMenuShowsProgressLockAndDifficultyAndSwipesBetweenPackages()
+    public void PackageMenuShowsProgressLockAndDifficultySwipesBetweenPackagesAndPlaysTheCentredOne()
     {
-        List<string> screens = Screens(Run("screen\nswipe Packages -300 0\nscreen\nswipe Packages 300 0\ntap PackagePlay\nscreen\n", Played(1)));
+        List<string> screens = Screens(Run("screen\nswipe Packages -300 0\nscreen\n", Played(1)));
         Assert.Contains("scene 1", screens[0]);
         Assert.Contains("package ring at x 0: open <color=#FFDE01>1</color>/10", screens[0]);
         Assert.Contains(": locked 1/5", screens[0]);
@@ -53,7 +53,9 @@ public class StartJobTests
         Assert.Contains("package ring at x 0: locked 1/5", screens[1]);
         Assert.Contains("difficulty 6", screens[1]);
         Assert.Contains("text LevelRangeStart: 11", screens[1]);
-        Assert.Contains("scene 2", screens[2]);
+        List<string> played = Screens(Run("tap PackagePlay\nscreen\ntap LevelMenuBack\nwait 1\nswipe Packages -400 0\ntap PackagePlay\nscreen\n", Played(5)));
+        Assert.Contains("6 current;", played[0]);
+        Assert.Contains("11 current;", played[1]);
     }
 
     [Fact]
