@@ -3,6 +3,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -76,6 +77,10 @@ public static class Report
             {
                 HUDManager hud = GameManager.GetInstance().m_hudManager;
                 Console.WriteLine("level #" + GameManager.GetInstance().m_levelManager.GetCurrentLevelNo() + ", map scale " + F(map.m_transform.localScale.x) + (hud.m_gameMenu.m_menuButton.gameObject.activeSelf ? ", game menu open" : ""));
+                if (typeof(HUDHintButton).GetField("m_ctaSequence", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(hud.m_inGameMenu.m_hintsButton) != null)
+                {
+                    Console.WriteLine("hint button calls to action");
+                }
             }
             for (int i = 0; i < map.GetRingsAvailable(); i++)
             {

@@ -24,8 +24,8 @@ public class EditorTests
         string strOutput = Run("editor add\neditor add\neditor show\neditor save Level\neditor load Level\n" +
             "editor select 0\neditor show\neditor select 1\neditor connect\n" +
             "editor capture start\nrotate 0 0 90\nrotate 1 1 -45\neditor capture end\nscreen\neditor show\n" +
-            "editor save Level\neditor clear\nscreen\neditor load Level\nscreen\neditor show\n" +
-            "editor template save Layout\neditor clear\neditor template load Layout\nscreen\neditor show\n", null, "--editor", strProject);
+            "editor save Level\neditor clear\nscreen\neditor show\neditor load Level\nscreen\neditor show\n" +
+            "editor template save Layout\neditor template load Layout\nscreen\neditor show\neditor save Plain\n", null, "--editor", strProject);
 
         Assert.DoesNotContain(After(strOutput, "editor show", 0), strLine => strLine.EndsWith("star lit"));
         string[] selected = After(strOutput, "editor show", 1);
@@ -38,16 +38,19 @@ public class EditorTests
         var screens = Screens(strOutput);
         Assert.Contains("connection 0-1", screens[0]);
         Assert.DoesNotContain("formation", screens[1]);
+        Assert.DoesNotContain(After(strOutput, "editor show", 3), strLine => strLine.StartsWith("hint"));
         Assert.Contains("formation 1 open", screens[2]);
         Assert.Contains("connection 0-1", screens[2]);
-        string[] loaded = After(strOutput, "editor show", 3);
+        string[] loaded = After(strOutput, "editor show", 4);
         Assert.Equal(captured.Select(strLine => strLine.Replace(" star lit", "")), loaded);
 
         Assert.True(File.Exists(Path.Combine(strProject, "Assets", "Resources", "LevelTemplates", "Layout.asset")));
         Assert.Contains("formation 1 open", screens[3]);
         Assert.DoesNotContain("connection", screens[3]);
-        string[] template = After(strOutput, "editor show", 4);
-        Assert.Equal(loaded.Where(strLine => strLine.StartsWith("formation")), template.Where(strLine => strLine.StartsWith("formation")).Select(strLine => strLine.Replace(" star lit", "")));
+        string[] template = After(strOutput, "editor show", 5);
+        Assert.Equal(loaded.Where(strLine => strLine.StartsWith("formation")), template.Where(strLine => strLine.StartsWith("formation")));
+        Assert.DoesNotContain(template, strLine => strLine.StartsWith("hint"));
+        Assert.Contains("\"m_hints\":[]", File.ReadAllText(Path.Combine(strProject, "Assets", "Resources", "Levels", "Plain.asset")));
     }
 
     [Fact]

@@ -125,6 +125,9 @@ public class ServiceJobTests
         Assert.Contains("notificationClicked notificationID=1", Boot(strOutput));
         Assert.Contains("windows: PuzzleWindow", Screens(strOutput)[0]);
         Assert.Contains("hints 1,", Screens(strOutput)[1]);
+        strOutput = Run("pause on\n", null, "--notification", "2");
+        Assert.Matches(@"Notification 1 scheduled in [01](\.\d+)? days", strOutput);
+        Assert.Matches(@"Notification 3 scheduled in [23](\.\d+)? days", strOutput);
     }
 
     [Fact]
@@ -142,11 +145,13 @@ public class ServiceJobTests
         string strData = NewData();
         Directory.CreateDirectory(strData);
         string strConfig = Path.Combine(strData, "remote.json");
-        File.WriteAllText(strConfig, "{\"tooltipEnabled\": false, \"firstNotificationText\": \"NOTIFICATION_3_TEXT\"}");
-        string strFirst = Run("tap GDPRAccept\n" + Solve(1, "wait 2\ntap EndScreen\nscreen\nwait 6\n"), strData, "--remote-config", strConfig);
+        File.WriteAllText(strConfig, "{\"tooltipEnabled\": false, \"hintsAnimEnabled\": false, \"firstNotificationText\": \"NOTIFICATION_3_TEXT\"}");
+        string strFirst = Run("tap GDPRAccept\n" + Solve(1, "wait 2\ntap EndScreen\nwait 11\nscreen\n"), strData, "--remote-config", strConfig);
         Assert.Contains("text TooltipText", Screens(strFirst)[0]);
-        string strSecond = Run("tap PackagePlay\ntap 2\nscreen\npause on\n", strData, "--remote-config", strConfig);
+        Assert.Contains("hint button calls to action", Screens(strFirst)[0]);
+        string strSecond = Run("tap PackagePlay\ntap 2\nwait 11\nscreen\npause on\n", strData, "--remote-config", strConfig);
         Assert.DoesNotContain("TooltipText", Screens(strSecond)[0]);
+        Assert.DoesNotContain("calls to action", Screens(strSecond)[0]);
         Assert.Contains("days: A signal from the stars - Your next constellation is only a few turns away.", strSecond);
     }
 

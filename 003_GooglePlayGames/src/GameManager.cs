@@ -164,8 +164,8 @@ public class GameManager : MonoBehaviour {
                         if (!m_save.m_bGameplayFinished) {
                             WindowFactory.CreateAndShowMessageWindow("END_GAME",false,true,null, GoBackToPackageMenu);
                             m_save.m_bGameplayFinished = true;
-                            GoBackToPackageMenu();
                         }
+                        GoBackToPackageMenu();
                     }
                     else {
                         

@@ -25,6 +25,7 @@ public class HUDHintButton : ButtonBase
 		HintModel.RegisterOnHintsEnabled(new UnityAction<bool>(this.SetSprite));
 		GameManager.GetInstance().m_hintRewardController.OnHintsRewarded(new UnityAction(this.CheckFreeHints));
 		this.CheckFreeHints();
+		this.OnRemoteConfigFetched();
 		this.StartCTAAnim();
 		RemoteConfig.m_onChange = (UnityAction)Delegate.Combine(RemoteConfig.m_onChange, new UnityAction(this.OnRemoteConfigFetched));
 	}

@@ -142,6 +142,7 @@ public class MapView : MonoBehaviour, IPointerUpHandler, IPointerDownHandler, IB
 			Destroy(m_gameConnections[i].gameObject);
 			m_gameConnections.RemoveAt(i);
 		}
+		m_hintModel = new HintModel();
 	}
 
 	public void AddRingFormation()  // from asset

@@ -96,6 +96,7 @@ public class NotificationService : MonoBehaviour {
 
         if (pauseStatus && m_bIsActive)
 		{
+            int nUnclicked = 0;
             for (int i = 0; i < m_notificationConfig.m_notificationDays.Count; i++)
             {
                 NotificationElement element = m_notificationConfig.m_notificationDays[i];
@@ -103,7 +104,7 @@ public class NotificationService : MonoBehaviour {
 
                 if (!m_save.GetNotificationClicked(id))
                 {
-                    float daysAdjustedFromNow = m_notificationConfig.m_notificationDays[i - m_save.GetNotificationClickedCount()].m_nDays;
+                    float daysAdjustedFromNow = m_notificationConfig.m_notificationDays[nUnclicked].m_nDays;
                     DateTime scheduledTime = DateTime.Now.AddHours(element.m_nDays * 24);
 
                     if (m_notificationConfig.m_bDynamicSchedule)
@@ -111,7 +112,7 @@ public class NotificationService : MonoBehaviour {
                         if (scheduledTime.Hour >= m_notificationConfig.m_bHourMin && scheduledTime.Hour < m_notificationConfig.m_bHourMax)
                         {
                             Debug.Log("Notification current hours " + scheduledTime.Hour);
-                            daysAdjustedFromNow = m_notificationConfig.m_notificationDays[i - m_save.GetNotificationClickedCount()].m_nDays;
+                            daysAdjustedFromNow = m_notificationConfig.m_notificationDays[nUnclicked].m_nDays;
                         }
                         else if (scheduledTime.Hour < m_notificationConfig.m_bHourMin)
                         {
@@ -130,6 +131,7 @@ public class NotificationService : MonoBehaviour {
 
                     Debug.Log("Notification " + daysAdjustedFromNow);
                     LocalNotification.SendNotification((int)id, daysAdjustedFromNow, LocalizationService.GetLocalization(element.m_notificationTitleTxt), LocalizationService.GetLocalization(element.m_notificationDescrTxt), new Color32(0xff, 0xff, 0xff, 255), true, true, true, null, null, "default", new LocalNotification.Action[] { action });
+                    nUnclicked++;
                 }
             }
 		}
