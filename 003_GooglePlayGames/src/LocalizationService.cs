@@ -119,10 +119,79 @@ public class LocalizationService : Singleton<LocalizationService>
 		return new Tuple<string, string>(arr[0], arr.Length > 1 ? arr[1] : string.Empty);
 	}
 
+    // The Arabic letters that have presentation forms, in code order, and how many forms each has
+    // (1: joins neither side, 2: joins only the letter before it, 4: joins both sides).
+    const string ARABIC_LETTERS = "\u0621\u0622\u0623\u0624\u0625\u0626\u0627\u0628\u0629\u062A\u062B\u062C\u062D\u062E\u062F\u0630\u0631\u0632\u0633\u0634\u0635\u0636\u0637\u0638\u0639\u063A\u0641\u0642\u0643\u0644\u0645\u0646\u0647\u0648\u0649\u064A";
+    const string ARABIC_FORM_COUNTS = "122224242444442222444444444444444224";
+    const string ALEFS_AFTER_LAM = "\u0622\u0623\u0625\u0627";
+
+    static int ArabicFormCount(string text, int i)
+    {
+        int nLetter = (i >= 0 && i < text.Length) ? ARABIC_LETTERS.IndexOf(text[i]) : -1;
+        return nLetter < 0 ? 0 : ARABIC_FORM_COUNTS[nLetter] - '0';
+    }
+
+    static bool IsArabic(char c)
+    {
+        return (c >= '\u0600' && c <= '\u06FF' && (c < '\u0660' || c > '\u0669')) || (c >= '\uFE70' && c <= '\uFEFF');
+    }
+
+    // Unity's Text neither joins Arabic letters nor lays out right to left: each letter becomes the
+    // presentation form its neighbours call for, and each line is reversed while runs of other
+    // characters (digits, Latin words) keep their order.
     static string GetArabicLocalization( string text )
     {
-        string response = string.Empty;
-        return response;
+        System.Text.StringBuilder shaped = new System.Text.StringBuilder();
+        bool bHasArabic = false;
+        for (int i = 0; i < text.Length; i++)
+        {
+            int nForms = ArabicFormCount(text, i);
+            if (nForms == 0)
+            {
+                shaped.Append(text[i]);
+                continue;
+            }
+            bHasArabic = true;
+            bool bJoinsBefore = ArabicFormCount(text, i - 1) == 4;
+            int nAlef = (text[i] == '\u0644' && i + 1 < text.Length) ? ALEFS_AFTER_LAM.IndexOf(text[i + 1]) : -1;
+            if (nAlef >= 0)
+            {
+                shaped.Append((char)(0xFEF5 + nAlef * 2 + (bJoinsBefore ? 1 : 0)));
+                i++;
+                continue;
+            }
+            int nLetter = ARABIC_LETTERS.IndexOf(text[i]);
+            int nFirstForm = 0xFE80;
+            for (int k = 0; k < nLetter; k++)
+            {
+                nFirstForm += ARABIC_FORM_COUNTS[k] - '0';
+            }
+            bool bJoinsAfter = nForms == 4 && ArabicFormCount(text, i + 1) >= 2;
+            shaped.Append((char)(nFirstForm + (nForms > 1 && bJoinsBefore ? 1 : 0) + (bJoinsAfter ? 2 : 0)));
+        }
+        if (!bHasArabic)
+        {
+            return text;
+        }
+
+        string[] lines = shaped.ToString().Split('\n');
+        for (int l = 0; l < lines.Length; l++)
+        {
+            List<string> runs = new List<string>();
+            string line = lines[l];
+            for (int i = 0; i < line.Length; )
+            {
+                int nStart = i++;
+                while (!IsArabic(line[nStart]) && i < line.Length && !IsArabic(line[i]))
+                {
+                    i++;
+                }
+                runs.Add(line.Substring(nStart, i - nStart));
+            }
+            runs.Reverse();
+            lines[l] = string.Concat(runs);
+        }
+        return string.Join("\n", lines);
     }
 
     public static string GetApplicationLanguage()
