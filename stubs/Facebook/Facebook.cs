@@ -42,15 +42,7 @@ namespace Facebook.Unity
 
         public static void LogAppEvent(string logEvent, Dictionary<string, object> parameters = null)
         {
-            string strText = "Facebook app event " + logEvent;
-            if (parameters != null)
-            {
-                foreach (KeyValuePair<string, object> pair in parameters)
-                {
-                    strText += " " + pair.Key + "=" + pair.Value;
-                }
-            }
-            Debug.Log(strText);
+            StandIn.LogEvent("Facebook app event " + logEvent, parameters);
         }
 
         public static class Mobile

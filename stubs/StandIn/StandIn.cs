@@ -29,6 +29,19 @@ public static class StandIn
         Firebase.DynamicLinks.DynamicLinks.Receive(strUrl);
     }
 
+    // Prints an analytics event with its parameters as key=value pairs.
+    internal static void LogEvent(string strText, IEnumerable<KeyValuePair<string, object>> parameters)
+    {
+        if (parameters != null)
+        {
+            foreach (KeyValuePair<string, object> pair in parameters)
+            {
+                strText += " " + pair.Key + "=" + pair.Value;
+            }
+        }
+        UnityEngine.Debug.Log(strText);
+    }
+
     internal static void Post(Action[] arrSteps, int nStep = 0)
     {
         s_lstPending.Add(delegate

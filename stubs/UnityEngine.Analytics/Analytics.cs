@@ -7,15 +7,7 @@ namespace UnityEngine.Analytics
     {
         public static void CustomEvent(string customEventName, IDictionary<string, object> eventData = null)
         {
-            string strText = "UnityAnalytics event " + customEventName;
-            if (eventData != null)
-            {
-                foreach (KeyValuePair<string, object> pair in eventData)
-                {
-                    strText += " " + pair.Key + "=" + pair.Value;
-                }
-            }
-            Debug.Log(strText);
+            StandIn.LogEvent("UnityAnalytics event " + customEventName, eventData);
         }
     }
 }
