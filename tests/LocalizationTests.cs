@@ -85,7 +85,8 @@ public class LocalizationTests : IDisposable
     {
         LocalizationData data = Entry("ar", "SA", "\u0633\u0644\u0627\u0645 12 \u0628\u064A\u062A{0}");
         Start("ar_SA", data);
-        Assert.Equal("\uFE96\uFEF4\uFE91 12 \uFEE1\uFEFC\uFEB3\n\uFEAD\uFE8D\uFEA9", LocalizationService.GetLocalization("LANG", false, "\n\u062F\u0627\u0631"));
+        Assert.Equal("\uFE96\uFEF4\uFE91 12 \uFEE1\uFEFC\uFEB3\n\uFEAD\uFE8D\uFEA9\n12 \uFE96\uFEF4\uFE91\n\uFE96\uFEF4\uFE91 Bob",
+            LocalizationService.GetLocalization("LANG", false, "\n\u062F\u0627\u0631\n\u0628\u064A\u062A 12\nBob \u0628\u064A\u062A"));
         Assert.Equal("Play", LocalizationService.GetLocalization("TITLE"));
     }
 }

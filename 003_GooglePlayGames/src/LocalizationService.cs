@@ -138,7 +138,7 @@ public class LocalizationService : Singleton<LocalizationService>
 
     // Unity's Text neither joins Arabic letters nor lays out right to left: each letter becomes the
     // presentation form its neighbours call for, and each line is reversed while runs of other
-    // characters (digits, Latin words) keep their order.
+    // characters (digits, Latin words) keep their order; spaces at a run's edges are reversed with the line.
     static string GetArabicLocalization( string text )
     {
         System.Text.StringBuilder shaped = new System.Text.StringBuilder();
@@ -182,9 +182,13 @@ public class LocalizationService : Singleton<LocalizationService>
             for (int i = 0; i < line.Length; )
             {
                 int nStart = i++;
-                while (!IsArabic(line[nStart]) && i < line.Length && !IsArabic(line[i]))
+                while (!IsArabic(line[nStart]) && line[nStart] != ' ' && i < line.Length && !IsArabic(line[i]))
                 {
                     i++;
+                }
+                while (i - 1 > nStart && line[i - 1] == ' ')
+                {
+                    i--;
                 }
                 runs.Add(line.Substring(nStart, i - nStart));
             }
