@@ -12,7 +12,7 @@ public class EditorTests
     /// </summary>
     static string[] After(string strOutput, string strCommand, int nRun)
     {
-        return strOutput.Split("> " + strCommand + "\n")[nRun + 1].Split("\n> ")[0].Split('\n').Where(strLine => !strLine.StartsWith("Exception") && !strLine.StartsWith("   at ")).ToArray();
+        return strOutput.Split("> " + strCommand + "\n")[nRun + 1].Split("\n> ")[0].Split('\n');
     }
 
     [Fact]
@@ -27,6 +27,7 @@ public class EditorTests
             "editor save Level\neditor clear\nscreen\neditor show\neditor load Level\nscreen\neditor show\n" +
             "editor template save Layout\neditor template load Layout\nscreen\neditor show\neditor save Plain\n", null, "--editor", strProject);
 
+        Assert.DoesNotContain("Exception", strOutput);
         Assert.DoesNotContain(After(strOutput, "editor show", 0), strLine => strLine.EndsWith("star lit"));
         string[] selected = After(strOutput, "editor show", 1);
         Assert.EndsWith("star lit", selected[0]);

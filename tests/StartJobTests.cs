@@ -28,6 +28,7 @@ public class StartJobTests
     {
         string strData = NewData();
         string strOutput = Run("tap GDPRAccept\n" + Solve(1, "wait 2\nscreen\ntap EndScreen\nscreen\n") + Wins(2, 10) + "screen\n" + Wins(11, 15) + "wait 3\nscreen\n", strData);
+        Assert.DoesNotContain("Exception", strOutput);
         List<string> screens = Screens(strOutput);
         Assert.Contains("formation 0 locked", screens[0]);
         Assert.Contains("connection 0-1 lit", screens[0]);
@@ -40,7 +41,9 @@ public class StartJobTests
         Assert.Contains("text MessageText: You have restored every constellation", screens[3]);
         Assert.Contains("scene 1", screens[3]);
         Assert.Contains("levels played 15, packages 1:10 2:5,", screens[3]);
-        string strReplayed = Screens(Run("tap PackagePlay\ntap 15\n" + Solve(15, "wait 3\ntap EndScreen\nwait 3\nscreen\n"), strData))[0];
+        string strReplay = Run("tap PackagePlay\ntap 15\n" + Solve(15, "wait 3\ntap EndScreen\nwait 3\nscreen\n"), strData);
+        Assert.DoesNotContain("Exception", strReplay);
+        string strReplayed = Screens(strReplay)[0];
         Assert.Contains("scene 1", strReplayed);
         Assert.DoesNotContain("MessageWindow", strReplayed);
     }

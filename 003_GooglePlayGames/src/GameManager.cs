@@ -166,6 +166,7 @@ public class GameManager : MonoBehaviour {
                             m_save.m_bGameplayFinished = true;
                         }
                         GoBackToPackageMenu();
+                        return;
                     }
                     else {
                         

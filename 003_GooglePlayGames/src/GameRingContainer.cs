@@ -37,7 +37,7 @@ public class GameRingContainer : MonoBehaviour
 
     Tuple<GameRing,float> m_args;
     
-    List<float> m_validRotations;
+    List<float> m_validRotations = new List<float>();
 
     Vector3 m_previousMouseDir;
 
