@@ -1,5 +1,8 @@
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using UnityEngine.Events;
 using Xunit;
 
@@ -132,5 +135,94 @@ public class RuleTests
         ads.m_onAdClose += () => nClosed++;
         ready.m_onAdClose();
         Assert.Equal(1, nClosed);
+    }
+
+    static GameRingFactory NewRingFactory()
+    {
+        GameRingFactory factory = new GameObject("RingFactory").AddComponent<GameRingFactory>();
+        factory.m_ringConfigContainer = ScriptableObject.CreateInstance<GameRingConfigContainer>();
+        for (int i = 0; i < factory.m_ringConfigContainer.m_ringConfigSprites.Length; i++)
+        {
+            factory.m_ringConfigContainer.m_ringConfigSprites[i] = new GameRingConfig();
+        }
+        factory.m_cutPrefab = new GameObject("Cut", true).AddComponent<GameRingCut>();
+        return factory;
+    }
+
+    [Fact]
+    public void Rings_TwoOppositeCutPairsAlsoLockAtAHalfTurn()
+    {
+        GameRingFactory factory = NewRingFactory();
+        GameRingContainer container = new GameObject("Container", true).AddComponent<GameRingContainer>();
+        GameObject ring = new GameObject("Ring", true);
+        ring.transform.SetParent(container.transform);
+        ring.AddComponent<Image>();
+        container.m_ring = ring.AddComponent<GameRing>();
+        container.Initialize(GameRing.eRingTypes.eRingRotateTypeSame, new List<float> { 0, 90, 180, 270 }, 0, false, null, null, null, null, null);
+        List<float> lstValid = (List<float>)typeof(GameRingContainer).GetField("m_validRotations", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(container);
+        Assert.Contains(180f, lstValid);
+        Object.Destroy(container.gameObject);
+        Object.Destroy(factory.gameObject);
+    }
+
+    [Fact]
+    public void Hints_MoveEndingAtTheAlternativeRotationLeadsToTheNextHint()
+    {
+        LevelObject level = new LevelObject();
+        level.m_bHasHintsEnabled = true;
+        level.m_hints = new List<SerializedMove> { new SerializedMove(0, 1, 90, 0, 360, false), new SerializedMove(1, 1, 270, 0, 360, true) };
+        HintModel hints = new HintModel();
+        hints.InitializeOnMapLoad(level);
+        bool bReloaded = false;
+        HintModel.s_onReloadToInitial = () => bReloaded = true;
+        hints.OnHintsPressed();
+        hints.OnRegisterMove(0, 1, 90, 359.5f);
+        hints.OnHintsPressed();
+        Assert.False(bReloaded);
+        Assert.Equal(1, hints.GetHintFormation());
+    }
+
+    [Fact]
+    public void HintRing_ClockwiseHintFromTheLowerHalfTurnsClockwise()
+    {
+        GameRingFactory factory = NewRingFactory();
+        HintRing hintRing = new GameObject("HintRing", true).AddComponent<HintRing>();
+        hintRing.m_actualRing = new GameObject("ActualRing", true);
+        hintRing.m_actualRing.AddComponent<Image>();
+        hintRing.Initialize(GameRing.eRingTypes.eRingRotateTypeSame, new List<float>(), 270);
+        hintRing.Activate(270, 315, false);
+        float fRotation = 270;
+        for (int i = 0; i < 40 && Mathf.Abs(fRotation - 270) < 0.1f; i++)
+        {
+            Coroutine.RunFrame(0.05f);
+            fRotation = hintRing.transform.eulerAngles.z;
+        }
+        Assert.InRange(fRotation, 180f, 269.9f);
+        Object.Destroy(hintRing.gameObject);
+        Object.Destroy(factory.gameObject);
+    }
+
+    [Fact]
+    public void LevelBunches_PressDuringTheEdgeBounceIsDroppedUntilItEnds()
+    {
+        LevelBunchView bunches = new GameObject("Bunches", true).AddComponent<LevelBunchView>();
+        bunches.m_scrollableList = new GameObject("List", true).transform;
+        PointerEventData press = new PointerEventData();
+        press.position = new Vector2(0, 1000);
+        bunches.OnPointerDown(press);
+        Input.mousePosition = new Vector3(0, 500, 0);
+        for (int i = 0; i < 12; i++)
+        {
+            Coroutine.RunFrame(0.05f);
+        }
+        bunches.OnPointerDown(press);
+        Assert.True(bunches.IsDragging());
+        for (int i = 0; i < 20; i++)
+        {
+            Coroutine.RunFrame(0.05f);
+        }
+        bunches.OnPointerDown(press);
+        Assert.False(bunches.IsDragging());
+        Object.Destroy(bunches.gameObject);
     }
 }

@@ -27,7 +27,7 @@ public class StartJobTests
     public void WinningLevelsShowsTheEndScreenAndLeadsOnToTheNextPackageAndTheEnd()
     {
         string strData = NewData();
-        string strOutput = Run("tap GDPRAccept\n" + Solve(1, "wait 2\nscreen\ntap EndScreen\nscreen\n") + Wins(2, 10) + "screen\n" + Wins(11, 15) + "wait 3\nscreen\n", strData);
+        string strOutput = Run("tap GDPRAccept\n" + Solve(1, "wait 2\nscreen\ntap EndScreen\nscreen\n") + Wins(2, 10) + "screen\n" + Wins(11, 15) + "wait 3\nscreen\ntap MessageNo\nscreen\n", strData);
         Assert.DoesNotContain("Exception", strOutput);
         List<string> screens = Screens(strOutput);
         Assert.Contains("formation 0 locked", screens[0]);
@@ -39,8 +39,10 @@ public class StartJobTests
         Assert.Contains("level #11", screens[2]);
         Assert.Contains("MessageWindow", screens[3]);
         Assert.Contains("text MessageText: You have restored every constellation", screens[3]);
-        Assert.Contains("scene 1", screens[3]);
-        Assert.Contains("levels played 15, packages 1:10 2:5,", screens[3]);
+        Assert.Contains("scene 3", screens[3]);
+        Assert.Contains("scene 1", screens[4]);
+        Assert.Contains("levels played 15, packages 1:10 2:5,", screens[4]);
+        Assert.Equal(2, strOutput.Split("[scene] 1").Length);
         string strReplay = Run("tap PackagePlay\ntap 15\n" + Solve(15, "wait 3\ntap EndScreen\nwait 3\nscreen\n"), strData);
         Assert.DoesNotContain("Exception", strReplay);
         string strReplayed = Screens(strReplay)[0];

@@ -72,8 +72,10 @@ public class ButtonBase : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 
     private bool IsMouseOnButton(Vector2 pos)
     {       
-        if (pos.x >= m_transform.position.x - m_size.x && pos.x <= m_transform.position.x + m_size.x  && 
-            pos.y >= m_transform.position.y - m_size.y && pos.y <= m_transform.position.y + m_size.y  ) 
+        Vector2 center = m_transform.TransformPoint(GetComponent<RectTransform>().rect.center);
+        Vector2 size = Vector3.Scale(m_size, m_transform.lossyScale);
+        if (pos.x >= center.x - size.x && pos.x <= center.x + size.x  && 
+            pos.y >= center.y - size.y && pos.y <= center.y + size.y  ) 
         {
             return true;
         }
@@ -97,7 +99,7 @@ public class ButtonBase : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
                 m_transform.localRotation = Quaternion.identity;
 
                 m_transform.DOKill(true);
-                m_transform.DOScale(Vector3.one, 0.35f);
+                m_transform.DOScale(m_scale, 0.35f);
 
                 m_transform.DORotate(360 * Vector3.forward, 0.35f, RotateMode.LocalAxisAdd);
             }

@@ -198,6 +198,7 @@ public class ModularRandomizer<T>
 
             if (randomableItem.Equals(item))
             {
+                this.prioritySum -= randomableObjects[i].priority;
                 randomableObjects.RemoveAt(i);
                 this.isInitialized = false;
 
@@ -279,6 +280,10 @@ public class ModularRandomizer<T>
     /// <param name="chosenIndex">Index of chosen random object.</param>
     private void AdjustList(int chosenIndex)
     {
+        if (chosenIndex < 0)
+        {
+            return;
+        }
         RandomableObject<T> chosenObject = randomableObjects[chosenIndex];
 
         // Precache values
@@ -472,6 +477,10 @@ public class CrossPromo : Singleton<CrossPromo>
     /// <param name="availableForShow">List of available BUNDLE_ID-s.</param>
     public static void SetAvailable(List<string> availableForShow)
     {
+        if (Instance.m_downloadedData == null || Instance.m_downloadedData.m_crossPromoDataArray == null)
+        {
+            return;
+        }
         Instance.SetupRandomizerAndRandom(availableForShow);
         Instance.Setup();
     }
@@ -568,6 +577,7 @@ public class CrossPromo : Singleton<CrossPromo>
     private void TryDownload()
     {
         bool bDwnloadingNow = false;
+        StopAllCoroutines();
 
         //-------------
         // First, try to get and check if non-mini image is already persistently stored and saved.
@@ -767,7 +777,7 @@ private static void SaveTexture(Texture2D texture, string fileName)
 
         byte[] textureBytes = texture.EncodeToPNG();
 
-        var file = File.Open(Application.persistentDataPath + "/" + fileName + ".jpg", FileMode.OpenOrCreate, FileAccess.Write);
+        var file = File.Open(Application.persistentDataPath + "/" + fileName + ".jpg", FileMode.Create, FileAccess.Write);
         var binary = new BinaryWriter(file);
         binary.Write(textureBytes);
         file.Close();
@@ -794,8 +804,12 @@ private static void SaveTexture(Texture2D texture, string fileName)
         var file = new FileStream(Application.persistentDataPath + "/" + fileName + ".jpg", FileMode.OpenOrCreate, FileAccess.Read);
         byte[] textureBytes = new byte[file.Length];
         file.Read(textureBytes, 0, (int)file.Length);
-        texture.LoadImage(textureBytes);
+        bool bLoaded = texture.LoadImage(textureBytes);
         file.Close();
+        if (!bLoaded)
+        {
+            return null;
+        }
 
         texture.filterMode = FilterMode.Bilinear;
 

@@ -23,6 +23,7 @@ public class GPGButton : GameMenuButton
 		if (!flag)
 		{
 			SocialServices socialService = GameManager.GetInstance().m_socialService;
+			socialService.m_onAuthenticateError = (UnityAction)Delegate.Remove(socialService.m_onAuthenticateError, new UnityAction(this.OnAuthenticateError));
 			socialService.m_onAuthenticateError = (UnityAction)Delegate.Combine(socialService.m_onAuthenticateError, new UnityAction(this.OnAuthenticateError));
 			instance.m_socialService.Authenticate();
 			this.OnChangeSprite(true);
@@ -43,6 +44,8 @@ public class GPGButton : GameMenuButton
 	private void OnAuthenticateError()
 	{
 		WindowFactory.CreateAndShowMessageWindow("ERROR_MSG", true, false, null, null);
+		this.OnChangeSprite(false);
+		GameManager.GetInstance().m_save.m_bGPSAutoAuthenticate = false;
 		SocialServices socialService = GameManager.GetInstance().m_socialService;
 		socialService.m_onAuthenticateError = (UnityAction)Delegate.Remove(socialService.m_onAuthenticateError, new UnityAction(this.OnAuthenticateError));
 	}

@@ -165,7 +165,9 @@ public class GameManager : MonoBehaviour {
                             WindowFactory.CreateAndShowMessageWindow("END_GAME",false,true,null, GoBackToPackageMenu);
                             m_save.m_bGameplayFinished = true;
                         }
-                        GoBackToPackageMenu();
+                        else {
+                            GoBackToPackageMenu();
+                        }
                         return;
                     }
                     else {

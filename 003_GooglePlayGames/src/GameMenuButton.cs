@@ -46,6 +46,9 @@ public class GameMenuButton : ButtonBase
 
         m_image.raycastTarget = false;
 
+        m_transform.DOKill();
+        m_image.DOKill();
+
         m_transform.localPosition = m_startPosition;
 
 

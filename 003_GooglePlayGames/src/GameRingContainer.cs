@@ -85,7 +85,6 @@ public class GameRingContainer : MonoBehaviour
                 if(bRemoved)
                 {
                     fCuts.Remove(f_i);
-                    --i;
                 }
                 else
                 {
@@ -346,7 +345,7 @@ public class GameRingContainer : MonoBehaviour
 
                     fValidRotation = m_validRotations[0] - m_rectTransform.eulerAngles.z;
                     if( Mathf.Abs(fValidRotation) <= fThreshold 
-                     || InfinityUtils.Trim(fValidRotation) <= fValidRotation)
+                     || InfinityUtils.Trim(fValidRotation) <= fThreshold)
                     {
                         GoToSnapped();
                     }

@@ -13,7 +13,7 @@ public class GameRingCut : MonoBehaviour
     }
     public void RotateTo(float fZRotation)
     {
-        m_transform.Rotate(0.0f,0.0f,fZRotation);
+        m_transform.rotation = Quaternion.Euler(0.0f,0.0f,fZRotation);
     }
     public float GetRotation()
     {

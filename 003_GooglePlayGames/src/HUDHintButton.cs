@@ -117,6 +117,7 @@ public class HUDHintButton : ButtonBase
 		if (bOn)
 		{
 			this.m_hintImage.sprite = this.m_hintOn;
+			this.StopCTAAnim();
 		}
 		else
 		{

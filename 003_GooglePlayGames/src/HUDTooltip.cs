@@ -45,6 +45,8 @@ public class HUDTooltip : MonoBehaviour
 
 	public void Show()
 	{
+		base.StopAllCoroutines();
+		this.m_transform.DOKill(false);
 		this.m_bHide = false;
 		base.gameObject.SetActive(true);
 		this.m_transform.localPosition = new Vector3(0f, -1000f, 0f);

@@ -197,7 +197,8 @@ public class HintModel
 
 			if (m_moves[i].m_nRingFormationNo != m_hints[i].m_nRingFormationNo ||
 				m_moves[i].m_nRingNo != m_hints[i].m_nRingNo ||
-				Mathf.Abs(m_moves[i].m_fEndRotation - m_hints[i].m_fEndRotation) > 2.0f)
+				(Mathf.Abs(m_moves[i].m_fEndRotation - m_hints[i].m_fEndRotation) > 2.0f &&
+				 Mathf.Abs(m_moves[i].m_fEndRotation - m_hints[i].m_fEndRotation2) > 2.0f))
 			{
 				nHintIDX = -2;
 				break;
@@ -285,7 +286,7 @@ public class HintModel
 							{
 								if (startRotation >= 180)
 								{
-									startRotation -= 360;
+									startRotation += 360;
 								}
 								else if (endRotation >= 180)
 								{

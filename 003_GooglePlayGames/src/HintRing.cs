@@ -73,7 +73,7 @@ public class HintRing : MonoBehaviour
 			{
 				if(fFromRot >= 180.0f)
 				{
-					fFromRot -= 360.0f;
+					fFromRot += 360.0f;
 				}
 				else if(fToRotation >= 180.0f)
 				{

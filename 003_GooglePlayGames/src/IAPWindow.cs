@@ -27,7 +27,7 @@ public class IAPWindow : WindowBasic
 
     protected override void OnShow()
     {
-        MainAnalyticsService.StaticReportEvent("iapWindowShown", "iapWindowOrigin", "clicked");
+        MainAnalyticsService.StaticReportEvent("iapWindowShown", "iapWindowOrigin", m_strOrigin);
     }
 
     public void OnPurchaseComplete(Product product)

@@ -133,6 +133,7 @@ public class LevelBunchView : MonoBehaviour , IPointerDownHandler , IPointerUpHa
 		yield return new WaitForSeconds(0.42f);
 		m_state = eLevelBunchState.eLevelRubberDown;
 		m_scrollableList.DOLocalMoveY (m_scrollableList.localPosition.y -sign * m_fMoveYDistance* 0.25f, 0.6f);
+		yield return new WaitForSeconds(0.6f);
 		m_state = eLevelBunchState.eLevelIdle;
 	}
 

@@ -31,6 +31,8 @@ public class LevelNumber : MonoBehaviour
 
 	public virtual void HideImediate()
 	{
+		this.m_transform.DOKill(false);
+		this.m_level.DOKill(false);
 		this.m_transform.localPosition = this.m_startPosition;
 		this.m_level.DOFade(0f, 0f).SetEase(Ease.Flash);
 		this.m_transform.DOScale(0f, 0f).SetEase(Ease.Flash);

@@ -366,6 +366,7 @@ public class MapView : MonoBehaviour, IPointerUpHandler, IPointerDownHandler, IB
 		float fMinDistance = float.PositiveInfinity;
 		float fMininimdRadius = 0.0f;
 		float fFinalDistance = 0.0f;
+		m_nSelectedID = -1;
 
 		for (int i = 0; i < m_rings.Count; i++)
 		{
@@ -476,7 +477,7 @@ public class MapView : MonoBehaviour, IPointerUpHandler, IPointerDownHandler, IB
 						m_state = eState.eHints;
 
 						PlayerSave save = GameManager.GetInstance().m_save;
-						if (m_bHasHand)
+						if (m_bHasHand && m_handTutorial == null)
 						{
 							m_handTutorial = Instantiate(m_handTutorialPrefab);
 						}

@@ -71,6 +71,7 @@ public class RippleAnim : MonoBehaviour
 		for(int i = 0; i < m_ripples.Count; ++i)
 		{
 			m_ripples[i].gameObject.SetActive(false);
+			m_ripples[i].color = m_ripplePrefab.color;
 			m_ripples[i].GetComponent<Transform>().localScale = new Vector3(m_fStartScale, m_fStartScale, m_fStartScale);
 		}
 	}

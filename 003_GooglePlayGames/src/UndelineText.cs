@@ -60,10 +60,11 @@ public class UndelineText : MonoBehaviour
             return;
         }
 
-        // The end index is clamped in the field itself, so it stays clamped for later texts.
-        if(m_nUnderlineEnd >= charactersInfo.Length)
+        // The end index is clamped for this text only, so a later, longer text is underlined up to the field's end.
+        int nUnderlineEnd = m_nUnderlineEnd;
+        if(nUnderlineEnd >= charactersInfo.Length)
         {
-            m_nUnderlineEnd = charactersInfo.Length - 1;
+            nUnderlineEnd = charactersInfo.Length - 1;
         }
 
         UILineInfo[] lines = m_textGenerator.GetLinesArray();
@@ -81,11 +82,11 @@ public class UndelineText : MonoBehaviour
 
         // The line sits one line height below the start character's cursor y.
         m_lineRectTransform.anchoredPosition = new Vector2(
-            fScaleFactor * (charactersInfo[m_nUnderlineStart].cursorPos.x + charactersInfo[m_nUnderlineEnd].cursorPos.x) / 2 ,
+            fScaleFactor * (charactersInfo[m_nUnderlineStart].cursorPos.x + charactersInfo[nUnderlineEnd].cursorPos.x) / 2 ,
             fScaleFactor * (charactersInfo[m_nUnderlineStart].cursorPos.y - lineHeight / (float)1.0f));
 
         m_lineRectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal,
-            fScaleFactor * Mathf.Abs(charactersInfo[m_nUnderlineStart].cursorPos.x - charactersInfo[m_nUnderlineEnd].cursorPos.x));
+            fScaleFactor * Mathf.Abs(charactersInfo[m_nUnderlineStart].cursorPos.x - charactersInfo[nUnderlineEnd].cursorPos.x));
         // Thickness is a fixed fraction of the first line's height.
         m_lineRectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, lineHeight / 17.0f );
     }

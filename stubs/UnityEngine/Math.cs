@@ -239,6 +239,7 @@ namespace UnityEngine
         }
 
         public Vector2 size { get { return new Vector2(width, height); } }
+        public Vector2 center { get { return new Vector2(x + width * 0.5f, y + height * 0.5f); } }
     }
 
     public static class Mathf
