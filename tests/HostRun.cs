@@ -137,6 +137,11 @@ public static class HostRun
         return output.ToString();
     }
 
+    public static int Occurrences(string strOutput, string strLine)
+    {
+        return strOutput.Split(strLine).Length - 1;
+    }
+
     /// <summary>
     /// The blocks that each "screen" command printed, in order.
     /// </summary>

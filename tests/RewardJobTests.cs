@@ -65,11 +65,6 @@ public class RewardJobTests
         Assert.DoesNotContain("TooltipText", screens[1]);
     }
 
-    static int Occurrences(string strOutput, string strLine)
-    {
-        return strOutput.Split(strLine).Length - 1;
-    }
-
     [Fact]
     public void InterstitialsFollowTheAdFreeLevelsTheRateAndFocusAndNeverComeWithNoAds()
     {

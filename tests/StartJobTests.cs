@@ -42,7 +42,7 @@ public class StartJobTests
         Assert.Contains("scene 3", screens[3]);
         Assert.Contains("scene 1", screens[4]);
         Assert.Contains("levels played 15, packages 1:10 2:5,", screens[4]);
-        Assert.Equal(2, strOutput.Split("[scene] 1").Length);
+        Assert.Equal(1, Occurrences(strOutput, "[scene] 1"));
         string strReplay = Run("tap PackagePlay\ntap 15\n" + Solve(15, "wait 3\ntap EndScreen\nwait 3\nscreen\n"), strData);
         Assert.DoesNotContain("Exception", strReplay);
         string strReplayed = Screens(strReplay)[0];
