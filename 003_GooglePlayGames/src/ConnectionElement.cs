@@ -6,9 +6,9 @@ public class ConnectionElement {
 
     public int m_startID;
     public int m_endID;
-    public float m_rotationZ = -2.2222222e+08f;
+    public float m_rotationZ = InfinityUtils.UNINITIALIZED_FLOAT;
 
-    public ConnectionElement(int startID, int endID,float fRotation = -2.2222222e+08f) {
+    public ConnectionElement(int startID, int endID,float fRotation = InfinityUtils.UNINITIALIZED_FLOAT) {
 
         m_startID = startID;
         m_endID = endID;

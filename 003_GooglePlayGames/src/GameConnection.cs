@@ -69,7 +69,7 @@ public class GameConnection :  MonoBehaviour
 
         enabled = true;
         
-        m_fTimer = 0.30f;
+        m_fTimer = InfinityUtils.CONNECTION_DURATION_FLOAT;
         m_animationElementTransform.gameObject.SetActive(true);
 
         Vector2 size = m_animationElementTransform.sizeDelta;
@@ -134,7 +134,7 @@ public class GameConnection :  MonoBehaviour
             }
             else
             {
-                m_animationElementTransform.sizeDelta = new Vector2(m_rectTransform.sizeDelta.x * (1.0f - m_fTimer/0.3f),m_rectTransform.sizeDelta.y);
+                m_animationElementTransform.sizeDelta = new Vector2(m_rectTransform.sizeDelta.x * (1.0f - m_fTimer/InfinityUtils.CONNECTION_DURATION_FLOAT),m_rectTransform.sizeDelta.y);
             }
         }
 

@@ -34,9 +34,9 @@ public class GameMenuButton : ButtonBase
 
         m_transform.localPosition = m_startPosition;
 
-        m_transform.DOLocalMove(m_targetPosition, 0.25f).SetEase(Ease.OutBack).SetDelay(m_fDelayShow);
-        m_image.DOFade(1, 0.25f).SetEase(Ease.OutBack).SetDelay(m_fDelayShow);
-        m_transform.DOScale(1.0f, 0.25f).SetEase(Ease.OutBack).SetDelay(m_fDelayShow);
+        m_transform.DOLocalMove(m_targetPosition, InfinityUtils.MENU_SHOW_DURATION).SetEase(Ease.OutBack).SetDelay(m_fDelayShow);
+        m_image.DOFade(1, InfinityUtils.MENU_SHOW_DURATION).SetEase(Ease.OutBack).SetDelay(m_fDelayShow);
+        m_transform.DOScale(1.0f, InfinityUtils.MENU_SHOW_DURATION).SetEase(Ease.OutBack).SetDelay(m_fDelayShow);
     }
 
 
@@ -66,8 +66,8 @@ public class GameMenuButton : ButtonBase
 
         m_transform.localPosition = m_targetPosition;
 
-        m_transform.DOLocalMove(m_startPosition, 0.2f).SetEase(Ease.InBack).SetDelay(m_fDelayHide);
-        m_image.DOFade(0, 0.2f).SetEase(Ease.InBack).SetDelay(m_fDelayHide);
-        m_transform.DOScale(0.0f, 0.2f).SetEase(Ease.InBack).SetDelay(m_fDelayHide);
+        m_transform.DOLocalMove(m_startPosition, InfinityUtils.MENU_HIDE_DURATION).SetEase(Ease.InBack).SetDelay(m_fDelayHide);
+        m_image.DOFade(0, InfinityUtils.MENU_HIDE_DURATION).SetEase(Ease.InBack).SetDelay(m_fDelayHide);
+        m_transform.DOScale(0.0f, InfinityUtils.MENU_HIDE_DURATION).SetEase(Ease.InBack).SetDelay(m_fDelayHide);
     }
 }

@@ -60,7 +60,7 @@ public class GameMenuController : MonoBehaviour, IPointerDownHandler
         m_image.raycastTarget = true;
 
         m_image.DOKill();
-        m_image.DOFade(m_fMenuOpenedAlpha, 0.25f).SetEase(Ease.OutCubic);
+        m_image.DOFade(m_fMenuOpenedAlpha, InfinityUtils.MENU_SHOW_DURATION).SetEase(Ease.OutCubic);
 
         m_instagramButton        .Show();
         m_noAdsButton            .Show();
@@ -97,7 +97,7 @@ public class GameMenuController : MonoBehaviour, IPointerDownHandler
     public void Hide()
     {
         m_image.DOKill();
-        m_image.DOFade(0, 0.2f).SetEase(Ease.InCubic);
+        m_image.DOFade(0, InfinityUtils.MENU_HIDE_DURATION).SetEase(Ease.InCubic);
 
         m_facebookButton         .Hide();
         m_instagramButton        .Hide();

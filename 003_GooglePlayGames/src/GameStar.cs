@@ -40,7 +40,7 @@ public class GameStar : MonoBehaviour
 		
 		m_transform.DOKill();
 		m_transform.DOPunchScale(new Vector3(m_startScale, m_startScale, m_startScale), 
-									1.2f, 1, 0.5f);
+									InfinityUtils.STAR_GLOW_DURATION_FLOAT, 1, 0.5f);
 	}
 	
 	public void GoToUnliState()

@@ -36,8 +36,8 @@ public class HUDTooltip : MonoBehaviour
 
 	private IEnumerator Hide()
 	{
-		this.m_transform.DOLocalMoveY(-1000f, 0.3f, false).SetEase(Ease.InBack, 1f);
-		yield return new WaitForSeconds(0.3f);
+		this.m_transform.DOLocalMoveY(-1000f, DURATION, false).SetEase(Ease.InBack, 1f);
+		yield return new WaitForSeconds(DURATION);
 		base.gameObject.SetActive(false);
 		this.m_transform.localPosition = new Vector3(0f, this.m_fStartY, 0f);
 		yield break;
@@ -50,6 +50,6 @@ public class HUDTooltip : MonoBehaviour
 		this.m_bHide = false;
 		base.gameObject.SetActive(true);
 		this.m_transform.localPosition = new Vector3(0f, -1000f, 0f);
-		this.m_transform.DOLocalMoveY(this.m_fStartY, 0.3f, false).SetEase(Ease.OutBack, 1f);
+		this.m_transform.DOLocalMoveY(this.m_fStartY, DURATION, false).SetEase(Ease.OutBack, 1f);
 	}
 }

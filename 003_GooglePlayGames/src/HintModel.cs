@@ -231,7 +231,7 @@ public class HintModel
 		return m_hints[m_nCurrentHint].m_nRingNo;
     }
 
-	public void OnRegisterMove(int formationID, int ringID, float startRotation, float endRotation, float endRotation2 = -2.2222222e+08f, bool bCounterClockwise = false)
+	public void OnRegisterMove(int formationID, int ringID, float startRotation, float endRotation, float endRotation2 = InfinityUtils.UNINITIALIZED_FLOAT, bool bCounterClockwise = false)
 	{
 		m_moves.Add(new HintMove(formationID, ringID, startRotation, endRotation, endRotation2, bCounterClockwise));
 

@@ -65,7 +65,7 @@ public class HintRing : MonoBehaviour
 				}
 			}
 			
-			m_rotateLoop = RotateLoop(fFromRot, (fToRotation - fFromRot)/0.6f);
+			m_rotateLoop = RotateLoop(fFromRot, (fToRotation - fFromRot)/InfinityUtils.HINT_DURATION_FLOAT);
 		}
 		else
 		{
@@ -85,7 +85,7 @@ public class HintRing : MonoBehaviour
 				}
 			}
 		
-			m_rotateLoop = RotateLoop(fFromRot, (fToRotation - fFromRot)/0.6f);
+			m_rotateLoop = RotateLoop(fFromRot, (fToRotation - fFromRot)/InfinityUtils.HINT_DURATION_FLOAT);
 		}
 		StartCoroutine(m_rotateLoop);
 	}
@@ -98,14 +98,14 @@ public class HintRing : MonoBehaviour
 			
 			float fTime = 0.0f;
 			
-			while(fTime < 0.6f)
+			while(fTime < InfinityUtils.HINT_DURATION_FLOAT)
 			{
 				yield return new WaitForEndOfFrame();
 				fTime += Time.deltaTime;
 				
-				if(fTime >= 0.6f)
+				if(fTime >= InfinityUtils.HINT_DURATION_FLOAT)
 				{
-					fTime = 0.6f;
+					fTime = InfinityUtils.HINT_DURATION_FLOAT;
 				}
 				
 				m_rectTransform.rotation = Quaternion.Euler(0.0f, 0.0f, fFromRot + fTime*fInc);

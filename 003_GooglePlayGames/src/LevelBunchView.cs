@@ -118,7 +118,7 @@ public class LevelBunchView : MonoBehaviour , IPointerDownHandler , IPointerUpHa
 	// finite state machine
 	System.Collections.IEnumerator WaitForScroll()
 	{
-		yield return new WaitForSeconds(0.6f);
+		yield return new WaitForSeconds(InfinityUtils.LEVELS_SCROLL_DURATION);
 		m_state = eLevelBunchState.eLevelIdle;
 	}
 
@@ -154,7 +154,7 @@ public class LevelBunchView : MonoBehaviour , IPointerDownHandler , IPointerUpHa
 							m_bunches[m_nSelectedID].OnDeselect ();
 							m_nSelectedID ++ ;
 							m_bunches[ m_nSelectedID].OnSelect ();
-							m_scrollableList.DOLocalMoveY (m_scrollableList.localPosition.y + m_fMoveYDistance, 0.6f);
+							m_scrollableList.DOLocalMoveY (m_scrollableList.localPosition.y + m_fMoveYDistance, InfinityUtils.LEVELS_SCROLL_DURATION);
 							StartCoroutine( WaitForScroll() );
 						}
 						else 
@@ -170,7 +170,7 @@ public class LevelBunchView : MonoBehaviour , IPointerDownHandler , IPointerUpHa
 							m_bunches[m_nSelectedID].OnDeselect ();
 							m_nSelectedID -- ;
 							m_bunches[ m_nSelectedID].OnSelect ();
-							m_scrollableList.DOLocalMoveY (m_scrollableList.localPosition.y - m_fMoveYDistance, 0.6f);
+							m_scrollableList.DOLocalMoveY (m_scrollableList.localPosition.y - m_fMoveYDistance, InfinityUtils.LEVELS_SCROLL_DURATION);
 							StartCoroutine( WaitForScroll() );
 						}
 						else 

@@ -24,9 +24,9 @@ public class LevelNumber : MonoBehaviour
 		this.m_transform.DOKill(false);
 		this.m_level.DOKill(false);
 		this.m_transform.localPosition = this.m_startPosition;
-		this.m_transform.DOLocalMove(this.m_targetPosition, 0.25f, false).SetEase(Ease.OutBack);
-		this.m_level.DOFade(1f, 0.25f).SetEase(Ease.OutBack);
-		this.m_transform.DOScale(1f, 0.25f).SetEase(Ease.OutBack);
+		this.m_transform.DOLocalMove(this.m_targetPosition, InfinityUtils.MENU_SHOW_DURATION, false).SetEase(Ease.OutBack);
+		this.m_level.DOFade(1f, InfinityUtils.MENU_SHOW_DURATION).SetEase(Ease.OutBack);
+		this.m_transform.DOScale(1f, InfinityUtils.MENU_SHOW_DURATION).SetEase(Ease.OutBack);
 	}
 
 	public virtual void HideImediate()
@@ -43,8 +43,8 @@ public class LevelNumber : MonoBehaviour
 		this.m_transform.DOKill(false);
 		this.m_level.DOKill(false);
 		this.m_transform.localPosition = this.m_targetPosition;
-		this.m_transform.DOLocalMove(this.m_startPosition, 0.2f, false).SetEase(Ease.InBack);
-		this.m_level.DOFade(0f, 0.2f).SetEase(Ease.InBack);
-		this.m_transform.DOScale(0f, 0.2f).SetEase(Ease.InBack);
+		this.m_transform.DOLocalMove(this.m_startPosition, InfinityUtils.MENU_HIDE_DURATION, false).SetEase(Ease.InBack);
+		this.m_level.DOFade(0f, InfinityUtils.MENU_HIDE_DURATION).SetEase(Ease.InBack);
+		this.m_transform.DOScale(0f, InfinityUtils.MENU_HIDE_DURATION).SetEase(Ease.InBack);
 	}
 }

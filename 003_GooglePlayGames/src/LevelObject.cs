@@ -90,6 +90,6 @@ public class SerializedMove
 	public bool  m_bCounterClockwise;
 
 
-	public float m_fAlternativeEndRotation = -222222222.0f;
+	public float m_fAlternativeEndRotation = InfinityUtils.UNINITIALIZED_FLOAT;
 
 }

@@ -454,7 +454,7 @@ public class MapView : MonoBehaviour, IPointerUpHandler, IPointerDownHandler, IB
 		for (int i = 0; i < m_rings.Count; ++i)
 		{
 			GameRingFormation ring = m_rings[i];
-			ring.StartWinAnim(i * 0.2f);
+			ring.StartWinAnim(i * InfinityUtils.WIN_ANIM_DELAY);
 		}
 
 		PlayerSave save = GameManager.GetInstance().m_save;
@@ -544,7 +544,7 @@ public class MapView : MonoBehaviour, IPointerUpHandler, IPointerDownHandler, IB
 			if (ringFormation == formation)
 			{
 				m_hintModel.OnRegisterMove(i, nRingIdx, formation.m_gameRings[nRingIdx].GetStartRotation(), formation.m_gameRings[nRingIdx].GetRotation(),
-					-2.2222222e+08f, !formation.m_gameRings[nRingIdx].WasLastMovementClockwise());
+					InfinityUtils.UNINITIALIZED_FLOAT, !formation.m_gameRings[nRingIdx].WasLastMovementClockwise());
 				break;
 			}
 		}
@@ -554,12 +554,12 @@ public class MapView : MonoBehaviour, IPointerUpHandler, IPointerDownHandler, IB
     {
 		if (bOpened)
 		{
-			m_transform.DOScale(m_fScaledDownSize, 0.25f)
+			m_transform.DOScale(m_fScaledDownSize, InfinityUtils.MENU_SHOW_DURATION)
 					.SetEase(Ease.OutBack);
 		}
 		else
 		{
-			m_transform.DOScale(m_fNormalSize, 0.2f)
+			m_transform.DOScale(m_fNormalSize, InfinityUtils.MENU_HIDE_DURATION)
 					.SetEase(Ease.OutBack);
 		}
 	}

@@ -91,7 +91,7 @@ public class Package : MonoBehaviour, IPointerUpHandler, IPointerDownHandler, IP
         //Start off screen
         m_packagesPanel.localPosition = new Vector2(m_packagesPanel.localPosition.x + m_fMoveWidth, m_packagesPanel.localPosition.y);
         yield return new WaitForSeconds(0.3f);
-        m_packagesPanel.DOLocalMoveX(m_packagesPanel.localPosition.x - m_fMoveWidth, 0.75f);
+        m_packagesPanel.DOLocalMoveX(m_packagesPanel.localPosition.x - m_fMoveWidth, InfinityUtils.HOME_MENU_SLIDE_IN_VIEW_DURATION);
         yield return new WaitForSeconds(0.375f);
         yield return new WaitForSeconds(1.5f * 0.15f);
         m_packages[m_nCurrentElement].AnimateIntoView();

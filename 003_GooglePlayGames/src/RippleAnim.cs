@@ -22,9 +22,9 @@ public class RippleAnim : MonoBehaviour
 		
 		m_fStartScale = m_ripplePrefab.GetComponent<RectTransform>().localScale.x;
 		
-		if(m_ripples.Count < 3)
+		if(m_ripples.Count < InfinityUtils.WIN_RIPPLES_NO)
 		{
-			for(int i = 0; i < 3; ++i)
+			for(int i = 0; i < InfinityUtils.WIN_RIPPLES_NO; ++i)
 			{
 				Image ripple = Instantiate(m_ripplePrefab);
 				ripple.transform.SetParent(transform);
@@ -84,10 +84,10 @@ public class RippleAnim : MonoBehaviour
 		{
 			m_ripples[i].gameObject.SetActive(true);
 			
-			m_ripples[i].GetComponent<Transform>().DOScale(m_fMaxRippleScale, 1.7f);
-			m_ripples[i].DOFade(0.0f, 1.7f);
+			m_ripples[i].GetComponent<Transform>().DOScale(m_fMaxRippleScale, InfinityUtils.WIN_RIPPLES_DURATION);
+			m_ripples[i].DOFade(0.0f, InfinityUtils.WIN_RIPPLES_DURATION);
 			
-			yield return new WaitForSeconds(0.3f);
+			yield return new WaitForSeconds(InfinityUtils.WIN_RIPPLES_SPEED);
 		}
 
 		yield return new WaitForSeconds(1.1f);
