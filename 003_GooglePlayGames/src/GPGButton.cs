@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -12,7 +11,7 @@ public class GPGButton : GameMenuButton
 		base.Initialize(onclick);
 		this.OnChangeSprite(GameManager.GetInstance().m_save.m_bGPSAutoAuthenticate);
 		SocialServices socialService = GameManager.GetInstance().m_socialService;
-		socialService.m_onAuthenticateSuccess = (UnityAction)Delegate.Combine(socialService.m_onAuthenticateSuccess, new UnityAction(this.OnAuthenticatedSuccess));
+		socialService.m_onAuthenticateSuccess += this.OnAuthenticatedSuccess;
 	}
 
 	protected override void OnClick()
@@ -23,8 +22,8 @@ public class GPGButton : GameMenuButton
 		if (!flag)
 		{
 			SocialServices socialService = GameManager.GetInstance().m_socialService;
-			socialService.m_onAuthenticateError = (UnityAction)Delegate.Remove(socialService.m_onAuthenticateError, new UnityAction(this.OnAuthenticateError));
-			socialService.m_onAuthenticateError = (UnityAction)Delegate.Combine(socialService.m_onAuthenticateError, new UnityAction(this.OnAuthenticateError));
+			socialService.m_onAuthenticateError -= this.OnAuthenticateError;
+			socialService.m_onAuthenticateError += this.OnAuthenticateError;
 			instance.m_socialService.Authenticate();
 			this.OnChangeSprite(true);
 		}
@@ -47,7 +46,7 @@ public class GPGButton : GameMenuButton
 		this.OnChangeSprite(false);
 		GameManager.GetInstance().m_save.m_bGPSAutoAuthenticate = false;
 		SocialServices socialService = GameManager.GetInstance().m_socialService;
-		socialService.m_onAuthenticateError = (UnityAction)Delegate.Remove(socialService.m_onAuthenticateError, new UnityAction(this.OnAuthenticateError));
+		socialService.m_onAuthenticateError -= this.OnAuthenticateError;
 	}
 
 	private void OnChangeSprite(bool bOn)
@@ -65,8 +64,8 @@ public class GPGButton : GameMenuButton
 	private void OnDestroy()
 	{
 		SocialServices socialServiceSuccess = GameManager.GetInstance().m_socialService;
-		socialServiceSuccess.m_onAuthenticateSuccess = (UnityAction)Delegate.Remove(socialServiceSuccess.m_onAuthenticateSuccess, new UnityAction(this.OnAuthenticatedSuccess));
+		socialServiceSuccess.m_onAuthenticateSuccess -= this.OnAuthenticatedSuccess;
 		SocialServices socialService = GameManager.GetInstance().m_socialService;
-		socialService.m_onAuthenticateError = (UnityAction)Delegate.Remove(socialService.m_onAuthenticateError, new UnityAction(this.OnAuthenticateError));
+		socialService.m_onAuthenticateError -= this.OnAuthenticateError;
 	}
 }

@@ -25,7 +25,7 @@ public class GameRingConfigContainer : ScriptableObject
 
     public GameRingConfig GetConfigForRing(GameRing.eRingTypes type,GameRing.eRingSize size)
     {
-        int nIndex = (int)((byte)type) * ((byte)GameRing.eRingSize.eRingSizeTotal) + (((byte)GameRing.eRingSize.eRingSizeTotal-1) - (byte)size);
+        int nIndex = (byte)type * ((byte)GameRing.eRingSize.eRingSizeTotal) + (((byte)GameRing.eRingSize.eRingSizeTotal-1) - (byte)size);
         if(nIndex < m_ringConfigSprites.Length && nIndex >= 0)
         {
             return m_ringConfigSprites[nIndex];
@@ -34,7 +34,7 @@ public class GameRingConfigContainer : ScriptableObject
     }
     public Sprite GetHintRing(GameRing.eRingTypes type)
     {
-        return m_hintSprites[(int)((byte)type)];
+        return m_hintSprites[(byte)type];
     }
 
     public Color GetColorForRing(GameRing.eRingTypes type)

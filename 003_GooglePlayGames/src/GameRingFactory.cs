@@ -48,8 +48,7 @@ public class GameRingFactory : MonoBehaviour
 
     public GameConnection CreateConnection()
     {
-        GameConnection connection = Instantiate(m_connectionPrefab);
-        return connection;
+        return Instantiate(m_connectionPrefab);
     }
 
     public GameRingCut CreateGameRingCutAlreadyRot(GameObject ring,float fRotationSection)

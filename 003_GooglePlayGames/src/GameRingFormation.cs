@@ -562,8 +562,7 @@ public class GameRingFormation : MonoBehaviour
 	{
 		for(int i = 0; i < m_gameRings.Length; ++i)
 		{
-			var temp = m_gameRings[i];
-			if(temp == cont)
+			if(m_gameRings[i] == cont)
 			{
 				s_onRegisterMove(this, i);
 				break;

@@ -6,9 +6,7 @@ public class GameRingInputHandler : MonoBehaviour
 
 	private void Awake()
 	{
-		RectTransform rectTransform = GetComponent<RectTransform>();
-		
-		m_distance = rectTransform.sizeDelta.x * 0.5f;
+		m_distance = GetComponent<RectTransform>().sizeDelta.x * 0.5f;
 	}
 	
 	public float GetRingRadius()

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
@@ -34,7 +33,7 @@ public class HUDEndScreen : MonoBehaviour, IPointerDownHandler, IEventSystemHand
 
 	public void RegisterOnNextLevel(UnityAction onNextLevel)
 	{
-		this.m_onNextLevel = (UnityAction)Delegate.Combine(this.m_onNextLevel, onNextLevel);
+		this.m_onNextLevel += onNextLevel;
 	}
 
 	private void OnPlayNext()

@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using DG.Tweening;
 using UnityEngine;
@@ -23,11 +22,11 @@ public class HUDHintButton : ButtonBase
 		this.m_bHintOn = false;
 		this.m_hintImage = base.GetComponent<Image>();
 		HintModel.RegisterOnHintsEnabled(new UnityAction<bool>(this.SetSprite));
-		GameManager.GetInstance().m_hintRewardController.OnHintsRewarded(new UnityAction(this.CheckFreeHints));
+		GameManager.GetInstance().m_hintRewardController.OnHintsRewarded(this.CheckFreeHints);
 		this.CheckFreeHints();
 		this.OnRemoteConfigFetched();
 		this.StartCTAAnim();
-		RemoteConfig.m_onChange = (UnityAction)Delegate.Combine(RemoteConfig.m_onChange, new UnityAction(this.OnRemoteConfigFetched));
+		RemoteConfig.m_onChange += this.OnRemoteConfigFetched;
 	}
 
 	public override void Hide()
@@ -80,7 +79,6 @@ public class HUDHintButton : ButtonBase
 			this.m_ctaSequence.AppendInterval(3f);
 			this.m_ctaSequence.SetLoops(-1);
 		}
-		yield break;
 	}
 
 	private void OnRemoteConfigFetched()
@@ -92,17 +90,16 @@ public class HUDHintButton : ButtonBase
 	private void OnDestroy()
 	{
 		HintModel.UnregisterOnHintsEnabled(new UnityAction<bool>(this.SetSprite));
-		RemoteConfig.m_onChange = (UnityAction)Delegate.Remove(RemoteConfig.m_onChange, new UnityAction(this.OnRemoteConfigFetched));
+		RemoteConfig.m_onChange -= this.OnRemoteConfigFetched;
 	}
 
 	private void CheckFreeHints()
 	{
-		PlayerSave save = GameManager.GetInstance().m_save;
-		int hintsAvailable = save.GetHintsAvailable();
+		int hintsAvailable = GameManager.GetInstance().m_save.GetHintsAvailable();
 		if (hintsAvailable > 0)
 		{
 			this.m_freeHintsAvailable.gameObject.SetActive(true);
-			this.m_freeHintsAvailable.text = "x" + hintsAvailable + string.Empty;
+			this.m_freeHintsAvailable.text = "x" + hintsAvailable;
 		}
 		else
 		{

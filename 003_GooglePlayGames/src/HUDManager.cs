@@ -18,15 +18,15 @@ public class HUDManager : MonoBehaviour
 	public void Initialize(UnityAction<bool> onGameMenuShown, UnityAction reloadLVL, UnityAction nextLVL, UnityAction hints)
 	{
 		this.m_onGameMenuShown = onGameMenuShown;
-		this.m_inGameMenu.Initialize(reloadLVL, nextLVL, hints, new UnityAction(this.ShowGameMenu));
-		this.m_gameMenu.Initialize(new UnityAction(this.ShowInGameMenu));
+		this.m_inGameMenu.Initialize(reloadLVL, nextLVL, hints, this.ShowGameMenu);
+		this.m_gameMenu.Initialize(this.ShowInGameMenu);
 	}
 
 	public void ShowTooltip(GameRing.eRingTypes type)
 	{
 		if (type != GameRing.eRingTypes.eRingTypeTotal)
 		{
-			this.m_tooltip.Initialize(type, new UnityAction(this.OnTooltipHidePressed));
+			this.m_tooltip.Initialize(type, this.OnTooltipHidePressed);
 			this.m_tooltip.Show();
 			this.m_inGameMenu.Hide();
 		}
@@ -69,7 +69,6 @@ public class HUDManager : MonoBehaviour
 	{
 		yield return new WaitForSeconds(0.2f);
 		this.m_endScreen.Show();
-		yield break;
 	}
 
 	public void RegisterOnNextLevelClicked(UnityAction act)

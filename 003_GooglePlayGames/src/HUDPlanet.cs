@@ -25,13 +25,13 @@ public class HUDPlanet : MonoBehaviour
 		this.m_actualPlanetImage.SetNativeSize();
 		this.m_fMoveDuration = fMoveDuration;
 		this.m_fPaceDistance = fDistance;
-		Vector3 anchoredPosition = (Vector3)this.m_planetTransform.anchoredPosition;
+		Vector3 anchoredPosition = this.m_planetTransform.anchoredPosition;
 		this.m_xStartAnchPosition = (anchoredPosition.x = xPlanet);
-		this.m_planetTransform.anchoredPosition = (Vector2)anchoredPosition;
-		float num = this.m_fStartDistance / 10f;
-		this.m_fStartDisplayDistance = num * (float)nStep;
+		this.m_planetTransform.anchoredPosition = anchoredPosition;
+		float fDistancePerStep = this.m_fStartDistance / 10f;
+		this.m_fStartDisplayDistance = fDistancePerStep * nStep;
 		this.m_distanceText.text = this.m_fStartDisplayDistance + "AU";
-		this.m_fEndDisplayDistance = num * (float)(nStep - 1);
+		this.m_fEndDisplayDistance = fDistancePerStep * (nStep - 1);
 		this.m_bDoingAnimation = false;
 	}
 
@@ -80,18 +80,18 @@ public class HUDPlanet : MonoBehaviour
 		if (this.m_bDoingAnimation)
 		{
 			this.m_fTimer += Time.deltaTime;
-			float num = (this.m_fEndDisplayDistance - this.m_fStartDisplayDistance) / this.m_fMoveDuration;
-			num = this.m_fStartDisplayDistance + num * this.m_fTimer;
+			float fDisplayDistance = (this.m_fEndDisplayDistance - this.m_fStartDisplayDistance) / this.m_fMoveDuration;
+			fDisplayDistance = this.m_fStartDisplayDistance + fDisplayDistance * this.m_fTimer;
 			if (this.m_fTimer >= this.m_fMoveDuration)
 			{
 				this.m_fTimer = this.m_fMoveDuration;
-				num = this.m_fEndDisplayDistance;
+				fDisplayDistance = this.m_fEndDisplayDistance;
 				this.m_bDoingAnimation = false;
 			}
-			this.m_distanceText.text = Mathf.Round(num * 100f) / 100f + "AU";
-			Vector3 anchoredPosition = (Vector3)this.m_planetTransform.anchoredPosition;
+			this.m_distanceText.text = Mathf.Round(fDisplayDistance * 100f) / 100f + "AU";
+			Vector3 anchoredPosition = this.m_planetTransform.anchoredPosition;
 			anchoredPosition.x = this.m_xStartAnchPosition - this.m_fPaceDistance * this.m_fTimer / this.m_fMoveDuration;
-			this.m_planetTransform.anchoredPosition = (Vector2)anchoredPosition;
+			this.m_planetTransform.anchoredPosition = anchoredPosition;
 		}
 	}
 }

@@ -35,7 +35,7 @@ public class HUDShip : MonoBehaviour
 
     public void StopMovingAnim()
     {
-        if (m_exahaustSequence is object)
+        if (m_exahaustSequence != null)
         {
             m_exahaustSequence.Kill();
             m_exahaustSequence = null;

@@ -40,7 +40,6 @@ public class HUDTooltip : MonoBehaviour
 		yield return new WaitForSeconds(DURATION);
 		base.gameObject.SetActive(false);
 		this.m_transform.localPosition = new Vector3(0f, this.m_fStartY, 0f);
-		yield break;
 	}
 
 	public void Show()

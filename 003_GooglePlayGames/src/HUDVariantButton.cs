@@ -12,11 +12,10 @@ public class HUDVariantButton : ButtonBase
 
 	public void Initialize(int nId, string buttonText, Color buttonColor)
 	{
-		Image component = base.GetComponent<Image>();
-		component.color = buttonColor;
+		base.GetComponent<Image>().color = buttonColor;
 		this.m_indication.SetString(buttonText);
 		this.m_nIdxPosition = nId;
-		this.Initialize(new UnityAction(this.OnButtonClicked));
+		this.Initialize(this.OnButtonClicked);
 		this.ResetOrderNo();
 	}
 
@@ -27,8 +26,7 @@ public class HUDVariantButton : ButtonBase
 
 	public void SetOrderNo(int nId)
 	{
-		Text orderNo = this.m_orderNo;
-		orderNo.text = orderNo.text + " " + nId;
+		this.m_orderNo.text += " " + nId;
 	}
 
 	private void OnButtonClicked()

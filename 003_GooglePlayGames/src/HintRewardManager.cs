@@ -54,7 +54,6 @@ public class HintRewardManager : MonoBehaviour
 
     public void OnGameplayWon()
     {
-        int currentLevel = m_lvlManager.GetCurrentLevelNo();
         int levelInPackage = m_lvlManager.GetLevelNoInPackage();
         if (m_saveData.WasLevelPlayedCurrentPackage(levelInPackage) == false)
         {

@@ -36,8 +36,8 @@ public class HintRing : MonoBehaviour
 		//cuts
 		for(int i = 0; i < fCutRotation.Count; ++i)
 		{
-			GameRingCut cut = GameRingFactory.GetInstance().CreateGameRingCutAlreadyRot(m_actualRing,
-																						fCutRotation[i] + GameConfig.s_fCutRotateRatio);
+			GameRingFactory.GetInstance().CreateGameRingCutAlreadyRot(m_actualRing,
+																		fCutRotation[i] + GameConfig.s_fCutRotateRatio);
 		}
 	}
 	

@@ -476,7 +476,6 @@ public class MapView : MonoBehaviour, IPointerUpHandler, IPointerDownHandler, IB
 					{
 						m_state = eState.eHints;
 
-						PlayerSave save = GameManager.GetInstance().m_save;
 						if (m_bHasHand && m_handTutorial == null)
 						{
 							m_handTutorial = Instantiate(m_handTutorialPrefab);

@@ -130,7 +130,7 @@ public class NotificationService : MonoBehaviour {
                     action.Foreground = false;
 
                     Debug.Log("Notification " + daysAdjustedFromNow);
-                    LocalNotification.SendNotification((int)id, daysAdjustedFromNow, LocalizationService.GetLocalization(element.m_notificationTitleTxt), LocalizationService.GetLocalization(element.m_notificationDescrTxt), new Color32(0xff, 0xff, 0xff, 255), true, true, true, null, null, "default", new LocalNotification.Action[] { action });
+                    LocalNotification.SendNotification(id, daysAdjustedFromNow, LocalizationService.GetLocalization(element.m_notificationTitleTxt), LocalizationService.GetLocalization(element.m_notificationDescrTxt), new Color32(0xff, 0xff, 0xff, 255), true, true, true, null, null, "default", new LocalNotification.Action[] { action });
                     nUnclicked++;
                 }
             }

@@ -78,6 +78,5 @@ public class ShareButton : ButtonBase
 		ShareService.ShareScreenshot();
 		this.m_logo.gameObject.SetActive(false);
 		this.Show();
-		yield break;
 	}
 }

@@ -42,7 +42,7 @@ public class ShareService : Singleton<ShareService>
             yield return 0;
         }
 
-        NativeShare.Share(LocalizationService.GetLocalization(text, false, new object[0]) + " " + m_linkToShare, GetPath(), null, m_strTitle, "image/png", true, string.Empty);
+        NativeShare.Share(LocalizationService.GetLocalization(text) + " " + m_linkToShare, GetPath(), null, m_strTitle, "image/png", true, string.Empty);
     }
 
     static string GetPath()

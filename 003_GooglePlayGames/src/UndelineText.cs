@@ -83,7 +83,7 @@ public class UndelineText : MonoBehaviour
         // The line sits one line height below the start character's cursor y.
         m_lineRectTransform.anchoredPosition = new Vector2(
             fScaleFactor * (charactersInfo[m_nUnderlineStart].cursorPos.x + charactersInfo[nUnderlineEnd].cursorPos.x) / 2 ,
-            fScaleFactor * (charactersInfo[m_nUnderlineStart].cursorPos.y - lineHeight / (float)1.0f));
+            fScaleFactor * (charactersInfo[m_nUnderlineStart].cursorPos.y - lineHeight));
 
         m_lineRectTransform.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal,
             fScaleFactor * Mathf.Abs(charactersInfo[m_nUnderlineStart].cursorPos.x - charactersInfo[nUnderlineEnd].cursorPos.x));
