@@ -574,7 +574,7 @@ public class CrossPromo : Singleton<CrossPromo>
     /// </summary>
     private void TryDownload()
     {
-        bool bDwnloadingNow = false;
+        bool bDownloadingNow = false;
         StopAllCoroutines();
 
         //-------------
@@ -604,7 +604,7 @@ public class CrossPromo : Singleton<CrossPromo>
 
                 StopAllCoroutines();
                 StartCoroutine(DownloadAndCacheImages(m_randomedData.m_strImageURL, m_randomedData.m_strBundleID, false));
-                bDwnloadingNow = true;
+                bDownloadingNow = true;
             }
             else
             {
@@ -621,7 +621,7 @@ public class CrossPromo : Singleton<CrossPromo>
             //-------------
             StopAllCoroutines();
             StartCoroutine(DownloadAndCacheImages(m_randomedData.m_strImageURL, m_randomedData.m_strBundleID, false));
-            bDwnloadingNow = true;
+            bDownloadingNow = true;
         }
 
 
@@ -639,7 +639,7 @@ public class CrossPromo : Singleton<CrossPromo>
                     Debug.Log("Unable to open cross promo image. Downloading...");
                     SetCrossPromoSavedNoMore(RemoveSpecialCharacters(m_randomedData.m_strBundleID + m_randomedData.m_strMiniImageURL));
 
-                    if (!bDwnloadingNow)
+                    if (!bDownloadingNow)
                     {
                         StopAllCoroutines();
                     }
@@ -653,7 +653,7 @@ public class CrossPromo : Singleton<CrossPromo>
             }
             else
             {
-                if (!bDwnloadingNow)
+                if (!bDownloadingNow)
                 {
                     StopAllCoroutines();
                 }

@@ -18,8 +18,8 @@ public class GPGButton : GameMenuButton
 	{
 		base.OnClick();
 		GameManager instance = GameManager.GetInstance();
-		bool flag = instance.m_save.m_bGPSAutoAuthenticate;
-		if (!flag)
+		bool bAutoAuthenticate = instance.m_save.m_bGPSAutoAuthenticate;
+		if (!bAutoAuthenticate)
 		{
 			SocialServices socialService = GameManager.GetInstance().m_socialService;
 			socialService.m_onAuthenticateError -= this.OnAuthenticateError;
@@ -32,7 +32,7 @@ public class GPGButton : GameMenuButton
 			instance.m_socialService.SignOut();
 			this.OnChangeSprite(false);
 		}
-		instance.m_save.m_bGPSAutoAuthenticate = !flag;
+		instance.m_save.m_bGPSAutoAuthenticate = !bAutoAuthenticate;
 	}
 
 	private void OnAuthenticatedSuccess()

@@ -144,9 +144,9 @@ public class GameMenuController : MonoBehaviour, IPointerDownHandler
         IAPShow("clicked");
     }
 
-    private void IAPShow(string oringin)
+    private void IAPShow(string origin)
     {
-        WindowFactory.CreateAndShowIAPWindow(oringin);
+        WindowFactory.CreateAndShowIAPWindow(origin);
     }
 
     private void OnBackPressed()

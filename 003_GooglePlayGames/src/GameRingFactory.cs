@@ -17,7 +17,7 @@ public class GameRingFactory : MonoBehaviour
     //Config
     static GameRingFactory s_instance;
 
-    static GameConfig m_gameConfig;
+    static GameConfig s_gameConfig;
 
     public static GameRingFactory GetInstance()
     {
@@ -31,7 +31,7 @@ public class GameRingFactory : MonoBehaviour
 	
 	void Start()
     {
-        m_gameConfig = GameManager.GetInstance().m_gameConfig;
+        s_gameConfig = GameManager.GetInstance().m_gameConfig;
         GameRingContainer.s_purpleRingRotation = m_ringConfigContainer.m_fPurpleRingRotationSpeed;
         GameRingContainer.s_purpleRingRotationTime = m_ringConfigContainer.m_fPurpleRingRotationTime;
         GameRingFormation.s_greenRingRotationInfluence = m_ringConfigContainer.m_fGreenRingInfluenceRatio;
@@ -72,14 +72,14 @@ public class GameRingFactory : MonoBehaviour
 
     public GameRingCut CreateGameRingCut(GameObject ring,float fRotationSection)
     {
-        return CreateGameRingCutAlreadyRot(ring,fRotationSection - (1.0f - m_gameConfig.m_fSectionFill) * 360.0f / 2.0f);
+        return CreateGameRingCutAlreadyRot(ring,fRotationSection - (1.0f - s_gameConfig.m_fSectionFill) * 360.0f / 2.0f);
     }
 
     public GameRingCut CreateGameRingCut(GameObject ring,GameRing.eCutPosition cutPosition)
     {
-        float fRotationSection = (360.0f * (byte)cutPosition)/(m_gameConfig.m_nNoOfRingSections);
+        float fRotationSection = (360.0f * (byte)cutPosition)/(s_gameConfig.m_nNoOfRingSections);
     
-        return CreateGameRingCut(ring,-((1.0f - m_gameConfig.m_fSectionFill) * 360.0f/2.0f+fRotationSection));
+        return CreateGameRingCut(ring,-((1.0f - s_gameConfig.m_fSectionFill) * 360.0f/2.0f+fRotationSection));
     }
 
     public float GetConnectionHeight()
@@ -113,21 +113,21 @@ public class GameRingFactory : MonoBehaviour
     
     public float GetSnapThreshold()
     {
-        return m_gameConfig.m_fSnapThresh;
+        return s_gameConfig.m_fSnapThresh;
     }
 
     public float GetLockThreshold()
     {
-        return m_gameConfig.m_fLockThresh;
+        return s_gameConfig.m_fLockThresh;
     }
 
     public Color GetConnectionLockedColor()
     {
-        return m_gameConfig.m_connectionMadeColor;
+        return s_gameConfig.m_connectionMadeColor;
     }
     public Color GetConnectionUnlockedColor()
     {
-        return m_gameConfig.m_connectionColor;
+        return s_gameConfig.m_connectionColor;
     }
     public string GetRingFunctionalityString(GameRing.eRingTypes type)
     {

@@ -514,11 +514,11 @@ public class GameRingFormation : MonoBehaviour
 		m_selectedRing = -1;
 	}
 	
-	public void OnActivateHintFor(int nRingNo, float fStartRot, float fEndRot, bool bClockwise)
+	public void OnActivateHintFor(int nRingNo, float fStartRot, float fEndRot, bool bCounterClockwise)
 	{
 		m_gameRings[nRingNo].HideOnHint();
 
-		m_hintRings[nRingNo].Activate(fStartRot, fEndRot, bClockwise);
+		m_hintRings[nRingNo].Activate(fStartRot, fEndRot, bCounterClockwise);
 	}
 	
 	public void OnDeactivateHint(int nRingNo)

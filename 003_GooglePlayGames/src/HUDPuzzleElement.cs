@@ -10,26 +10,26 @@ public class HUDPuzzleElement : MonoBehaviour
 	public void Initialize(int id, HUDPuzzleElement.eCutPosition[] cuts, GameRing.eRingTypes[] ringAvailable)
 	{
 		this.m_positionNo.text = id + string.Empty;
-		foreach (Image image in this.m_cuts)
+		foreach (Image cut in this.m_cuts)
 		{
-			image.enabled = false;
+			cut.enabled = false;
 		}
-		foreach (Image image2 in this.m_rings)
+		foreach (Image ring in this.m_rings)
 		{
-			image2.enabled = false;
+			ring.enabled = false;
 		}
-		for (int k = 0; k < ringAvailable.Length; k++)
+		for (int i = 0; i < ringAvailable.Length; i++)
 		{
-			if (ringAvailable[k] != GameRing.eRingTypes.eRingTypeTotal)
+			if (ringAvailable[i] != GameRing.eRingTypes.eRingTypeTotal)
 			{
-				this.m_rings[k].enabled = true;
-				this.m_rings[k].sprite = GameRingFactory.GetInstance().GetHintSprite(ringAvailable[k]);
-				this.m_rings[k].color = GameRingFactory.GetInstance().GetColorForRing(ringAvailable[k]);
+				this.m_rings[i].enabled = true;
+				this.m_rings[i].sprite = GameRingFactory.GetInstance().GetHintSprite(ringAvailable[i]);
+				this.m_rings[i].color = GameRingFactory.GetInstance().GetColorForRing(ringAvailable[i]);
 			}
 		}
-		for (int l = 0; l < cuts.Length; l++)
+		for (int i = 0; i < cuts.Length; i++)
 		{
-			this.m_cuts[(int)cuts[l]].enabled = true;
+			this.m_cuts[(int)cuts[i]].enabled = true;
 		}
 	}
 

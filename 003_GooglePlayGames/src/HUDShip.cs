@@ -9,7 +9,7 @@ public class HUDShip : MonoBehaviour
     private Transform m_exhaustTransform;
     private float m_fMoveDuration;
 
-    private Sequence m_exahaustSequence;
+    private Sequence m_exhaustSequence;
 
     public void Initialize(float fMoveDuration)
     {
@@ -23,22 +23,22 @@ public class HUDShip : MonoBehaviour
         return m_actualShip.rect.size.x;
     }
 
-    public void StatMovingAnim()
+    public void StartMovingAnim()
     {
         m_shipExhaust.gameObject.SetActive(true);
         m_exhaustTransform.localScale = Vector3.one;
-        m_exahaustSequence = DOTween.Sequence();
-        m_exahaustSequence.Append(m_exhaustTransform.DOScaleX(1.1f, m_fMoveDuration * 0.2f));
-        m_exahaustSequence.AppendInterval(m_fMoveDuration * 0.8f);
-        m_exahaustSequence.Append(m_exhaustTransform.DOScaleX(0.0f, m_fMoveDuration * 0.3f));
+        m_exhaustSequence = DOTween.Sequence();
+        m_exhaustSequence.Append(m_exhaustTransform.DOScaleX(1.1f, m_fMoveDuration * 0.2f));
+        m_exhaustSequence.AppendInterval(m_fMoveDuration * 0.8f);
+        m_exhaustSequence.Append(m_exhaustTransform.DOScaleX(0.0f, m_fMoveDuration * 0.3f));
     }
 
     public void StopMovingAnim()
     {
-        if (m_exahaustSequence != null)
+        if (m_exhaustSequence != null)
         {
-            m_exahaustSequence.Kill();
-            m_exahaustSequence = null;
+            m_exhaustSequence.Kill();
+            m_exhaustSequence = null;
         }
         m_shipExhaust.gameObject.SetActive(false);
     }

@@ -79,7 +79,7 @@ public class HUDShipStory : MonoBehaviour
         {
             m_planetElement.StartMoveAnim();
         }
-        m_shipElement.StatMovingAnim();
+        m_shipElement.StartMovingAnim();
 
         yield return new WaitForSeconds(m_fMoveDuration);
 

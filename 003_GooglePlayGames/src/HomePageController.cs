@@ -27,9 +27,9 @@ public class HomePageController : MonoBehaviour
         m_dificulty.Initialize(lvl.m_nDificulty);
         GameManager gameManager = GameManager.GetInstance();
         int nPackageContainerIdx = gameManager.m_gameConfig.m_nCurrentPackageContainer;
-        int nPackageIdx = gameManager.m_packageContainers[nPackageContainerIdx].m_packages.Count;
+        int nPackageCount = gameManager.m_packageContainers[nPackageContainerIdx].m_packages.Count;
         PackageObjectContainer cont = gameManager.m_packageContainers[nPackageContainerIdx];
-        for(int i = 0; i < nPackageIdx; i++)
+        for(int i = 0; i < nPackageCount; i++)
         {
             if(cont.m_packages[i] == lvl)
             {

@@ -92,9 +92,9 @@ public struct InfinityUtils
 
         // Only x is scaled, by the current aspect ratio over 9:16. A 1080x2340 screen gives 0.4615
         // / 0.5625 ≈ 0.82. Each call multiplies the existing scale again.
-        float iniDiff = MAX_WIDTH / MAX_HEIGHT;        // 0.5625
-        float curDiff = (float)Screen.width / Screen.height;
-        scale.x = (scale.x * curDiff / iniDiff);
+        float fRefAspect = MAX_WIDTH / MAX_HEIGHT;        // 0.5625
+        float fCurAspect = (float)Screen.width / Screen.height;
+        scale.x = (scale.x * fCurAspect / fRefAspect);
 
         transf.localScale = scale;
     }

@@ -17,11 +17,11 @@ public class LevelBunch : MonoBehaviour
         m_canvasGroup = GetComponent<CanvasGroup>();
         for (int i = 0; i < m_levels.Count; i++)
         {
-            bool bUnlocker = nStartID + i <= nMaxLevel;
-            m_levels[i].Initialize(parent, del, nStartID + i, nStartDisplayID, bUnlocker, nStartID + i == nMaxLevel);
+            bool bUnlocked = nStartID + i <= nMaxLevel;
+            m_levels[i].Initialize(parent, del, nStartID + i, nStartDisplayID, bUnlocked, nStartID + i == nMaxLevel);
             if(i > 0)
             {
-                m_levelConnection[i - 1].color = bUnlocker ? LevelBunchView.s_levelConfig.m_unlockedConnColor : LevelBunchView.s_levelConfig.m_lockedConnColor;
+                m_levelConnection[i - 1].color = bUnlocked ? LevelBunchView.s_levelConfig.m_unlockedConnColor : LevelBunchView.s_levelConfig.m_lockedConnColor;
             }
         }
     }

@@ -18,7 +18,7 @@ public class LevelBunchView : MonoBehaviour , IPointerDownHandler , IPointerUpHa
 	private List<LevelBunch > m_bunches;
 	int m_nSelectedID;
 
-	const int c_nNoOfBunches = 5;
+	const int c_nLevelsPerBunch = 5;
 
 	// temporary vars
 	float m_fPointerY;
@@ -26,7 +26,7 @@ public class LevelBunchView : MonoBehaviour , IPointerDownHandler , IPointerUpHa
 	/// The gap and the swipe threshold are fractions of screen height, so on a 1920-pixel-tall
 	/// screen the gap is 192 and a swipe must travel 134.4 pixels.
 	/// </summary>
-	float m_nBunchOffsetsY = 0.1f * Screen.height;
+	float m_fBunchOffsetY = 0.1f * Screen.height;
 	float m_fDragThreshold = 0.07f * Screen.height;
 
 	public Transform m_scrollableList;
@@ -52,26 +52,26 @@ public class LevelBunchView : MonoBehaviour , IPointerDownHandler , IPointerUpHa
 		m_bunches = new List<LevelBunch>();
 		// Integer division drops a partial bunch: 23 levels give 4 bunches, and levels 20 to 22
 		// get no bunch.
-		int nBunch = (lvl.m_levelObjects.Count) / c_nNoOfBunches;
+		int nBunch = (lvl.m_levelObjects.Count) / c_nLevelsPerBunch;
 
 		Vector2 pos = new Vector2(0.0f , 0.0f);
 		// The first prefab's height is used for every bunch. One scroll step is that height plus
 		// the gap, e.g. 300 + 192 = 492.
-		float m_bunchHeight = m_levelBunchPrefabs[0].GetComponent<RectTransform>().rect.size.y ;
+		float fBunchHeight = m_levelBunchPrefabs[0].GetComponent<RectTransform>().rect.size.y ;
 
-		m_fMoveYDistance = m_bunchHeight + m_nBunchOffsetsY ;
+		m_fMoveYDistance = fBunchHeight + m_fBunchOffsetY ;
 		pos.y += m_fMoveYDistance * 0.15f;
 
 		// find selected level id
 		int nMaxLevelPlayedLastPackage = GameManager.GetInstance ().m_save.GetMaxLevelPlayedLastPackage ( );
 		// The bunch holding the furthest level played is selected, capped at the last bunch: level
 		// 12 gives 12 / 5 = 2, and level 40 with 4 bunches gives 3.
-		m_nSelectedID  = Mathf.Min( nMaxLevelPlayedLastPackage / c_nNoOfBunches , nBunch - 1 );
+		m_nSelectedID  = Mathf.Min( nMaxLevelPlayedLastPackage / c_nLevelsPerBunch , nBunch - 1 );
 
 		for(int i = 0 ; i < nBunch ; i ++ )
 		{
 			LevelBunch ls = Instantiate(m_levelBunchPrefabs[i % m_levelBunchPrefabs.Count ]);
-			ls.Initialize (	this , i * c_nNoOfBunches , lvl.m_nStartLevelNo ,nMaxLevelPlayedLastPackage,
+			ls.Initialize (	this , i * c_nLevelsPerBunch , lvl.m_nStartLevelNo ,nMaxLevelPlayedLastPackage,
 			               del  , lvl);
 			ls.transform.SetParent ( m_scrollableList );
 			ls.transform.localScale= new Vector3(1.0f , 1.0f , 1.0f);

@@ -162,16 +162,16 @@ public class MapView : MonoBehaviour, IPointerUpHandler, IPointerDownHandler, IB
 		outsideRing.CreateCut(normalAngle - 180.0f); // opposite ornamented transparency on opposite side
 	}
 
-	public float AddConnection(int startID, int endIDs)    // from asset
+	public float AddConnection(int startID, int endID)    // from asset
     {
 		GameConnection connection = GameRingFactory.GetInstance().CreateConnection();
 		connection.transform.SetParent(m_transform);
 		connection.transform.SetAsFirstSibling();
 
 		GameRingFormation startRing = m_rings[startID];
-		GameRingFormation endRing = m_rings[endIDs];
+		GameRingFormation endRing = m_rings[endID];
 
-		float fNormalAngle = connection.Initialize(startRing, endRing, startID, endIDs);
+		float fNormalAngle = connection.Initialize(startRing, endRing, startID, endID);
 		m_gameConnections.Add(connection);
 
 		return fNormalAngle;
@@ -364,7 +364,7 @@ public class MapView : MonoBehaviour, IPointerUpHandler, IPointerDownHandler, IB
 		Vector2 touchPosition = eventData.position;
 
 		float fMinDistance = float.PositiveInfinity;
-		float fMininimdRadius = 0.0f;
+		float fTouchRadius = 0.0f;
 		float fFinalDistance = 0.0f;
 		m_nSelectedID = -1;
 
@@ -384,7 +384,7 @@ public class MapView : MonoBehaviour, IPointerUpHandler, IPointerDownHandler, IB
 			{
 				fMinDistance = fFinalDistance;
 				m_nSelectedID = i;
-				fMininimdRadius = (touchPosition - formationPos).magnitude / m_fRatioMultiplier;
+				fTouchRadius = (touchPosition - formationPos).magnitude / m_fRatioMultiplier;
 			}
 		}
 
@@ -394,7 +394,7 @@ public class MapView : MonoBehaviour, IPointerUpHandler, IPointerDownHandler, IB
 				{
 					if (m_nSelectedID != -1)
 					{
-						if (m_rings[m_nSelectedID].OnPointerDown(fMininimdRadius))
+						if (m_rings[m_nSelectedID].OnPointerDown(fTouchRadius))
 						{
 							m_state = eState.eSelected;
 						}
@@ -409,7 +409,7 @@ public class MapView : MonoBehaviour, IPointerUpHandler, IPointerDownHandler, IB
 				{
 					if (m_nSelectedID != -1 && m_nSelectedID == m_hintModel.GetHintFormation())
 					{
-						if (m_rings[m_nSelectedID].OnPointerDown(fMininimdRadius, m_hintModel.GetHintRing()))
+						if (m_rings[m_nSelectedID].OnPointerDown(fTouchRadius, m_hintModel.GetHintRing()))
 						{
 							m_state = eState.eHintsSelected;
 							OnDeactivateHint();

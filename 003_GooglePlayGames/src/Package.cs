@@ -42,12 +42,12 @@ public class Package : MonoBehaviour, IPointerUpHandler, IPointerDownHandler, IP
 
         //Build ring packages
         int nPackageContainerIdx = m_gameManager.m_gameConfig.m_nCurrentPackageContainer;
-        int nPackageIdx = m_gameManager.m_packageContainers[nPackageContainerIdx].m_packages.Count;
+        int nPackageCount = m_gameManager.m_packageContainers[nPackageContainerIdx].m_packages.Count;
         PackageObjectContainer cont = m_gameManager.m_packageContainers[nPackageContainerIdx];
-        int nMiddlePackageIdx = Mathf.FloorToInt(nPackageIdx * 0.5f);
+        int nMiddlePackageIdx = Mathf.FloorToInt(nPackageCount * 0.5f);
         int nTotalLevelCount = 0;
 
-        for(int i = 0;i<nPackageIdx;i++)
+        for(int i = 0;i<nPackageCount;i++)
         {
             curCont = cont.m_packages[i];
             PackageRingContainer package = GameObject.Instantiate(m_packageRingContainer);
@@ -61,7 +61,7 @@ public class Package : MonoBehaviour, IPointerUpHandler, IPointerDownHandler, IP
             RectTransform rect = package.GetComponent<RectTransform>();
             if (i > nMiddlePackageIdx)
             {
-                rect.anchoredPosition = new Vector2((i - nPackageIdx) * m_fMoveWidth, 0);
+                rect.anchoredPosition = new Vector2((i - nPackageCount) * m_fMoveWidth, 0);
             }
             else
             {

@@ -285,14 +285,14 @@ public class PlayerSave : BasePlayerSave, IPlayerSaveData
     {
         int nPlayedLevels = 0;
         GameManager GM = GameManager.GetInstance();
-        PackageObjectContainer PComp = GM.m_packageContainers[GM.m_gameConfig.m_nCurrentPackageContainer];
+        PackageObjectContainer packageContainer = GM.m_packageContainers[GM.m_gameConfig.m_nCurrentPackageContainer];
 
-        for (int peckageIdx = 0; peckageIdx < m_saveData.m_levelData.Count; peckageIdx++)
+        for (int nPackageIdx = 0; nPackageIdx < m_saveData.m_levelData.Count; nPackageIdx++)
         {
-            nPlayedLevels += m_saveData.m_levelData[peckageIdx].m_nMaxLevelReached;
-            if (PComp.m_packages[peckageIdx].m_nRequirementToUnlock <= nPlayedLevels)
+            nPlayedLevels += m_saveData.m_levelData[nPackageIdx].m_nMaxLevelReached;
+            if (packageContainer.m_packages[nPackageIdx].m_nRequirementToUnlock <= nPlayedLevels)
             {
-                SetPackageUnlocked(peckageIdx);
+                SetPackageUnlocked(nPackageIdx);
             }
         }
     }

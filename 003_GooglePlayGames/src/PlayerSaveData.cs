@@ -30,10 +30,10 @@ public class PlayerSaveData
         if (m_levelData.Count == 0)
         {
             GameManager GM = GameManager.GetInstance();
-            int m_nPackageCount = GM.m_packageContainers[GM.m_gameConfig.m_nCurrentPackageContainer].m_packages.Count;
-            for (int peckageIdx = 0; peckageIdx < m_nPackageCount; peckageIdx++)
+            int nPackageCount = GM.m_packageContainers[GM.m_gameConfig.m_nCurrentPackageContainer].m_packages.Count;
+            for (int nPackageIdx = 0; nPackageIdx < nPackageCount; nPackageIdx++)
             {
-                m_levelData.Add(new LevelData(peckageIdx, peckageIdx == 0));
+                m_levelData.Add(new LevelData(nPackageIdx, nPackageIdx == 0));
             }
         }
     }
@@ -80,8 +80,8 @@ public class LevelData
         if (m_levels.Count == 0)
         {
             GameManager GM = GameManager.GetInstance();
-            LevelObjectContainer PComp = GM.m_packageContainers[GM.m_gameConfig.m_nCurrentPackageContainer].m_packages[m_nIDx];
-            int nPackLevelsQty = PComp.m_nEndLevelNo - PComp.m_nStartLevelNo + 1;
+            LevelObjectContainer package = GM.m_packageContainers[GM.m_gameConfig.m_nCurrentPackageContainer].m_packages[m_nIDx];
+            int nPackLevelsQty = package.m_nEndLevelNo - package.m_nStartLevelNo + 1;
             for (int lvlIdx = 0; lvlIdx < nPackLevelsQty; lvlIdx++)
             {
                 m_levels.Add(new Levels());

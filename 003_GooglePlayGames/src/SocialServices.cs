@@ -29,7 +29,7 @@ public class SocialServices
         PlayGamesPlatform.Activate();
     }
 
-    private bool m_bReportScoreAfterAuth;
+    private bool m_bShowLeaderboardAfterAuth;
     private string m_strLeaderboardID;
     public UnityAction m_onAuthenticateSuccess;
     public UnityAction m_onSignOut;
@@ -92,7 +92,7 @@ public class SocialServices
         }
         else
         {
-            m_bReportScoreAfterAuth = true;
+            m_bShowLeaderboardAfterAuth = true;
             Authenticate();
         }
     }
@@ -107,7 +107,7 @@ public class SocialServices
                 m_onAuthenticateSuccess();
             }
 
-            if (m_bReportScoreAfterAuth)
+            if (m_bShowLeaderboardAfterAuth)
             {
                 ShowLeaderboardUI();
             }
@@ -119,7 +119,7 @@ public class SocialServices
                 m_onAuthenticateError();
             }
         }
-        m_bReportScoreAfterAuth = false;
+        m_bShowLeaderboardAfterAuth = false;
     }
 
     private void OnReportScore(bool success)

@@ -77,9 +77,9 @@ public class SoundController: MonoBehaviour
         }
         set
         {
-            var tSoundMode = m_bSoundsEnabled;
+            var bWasSoundsEnabled = m_bSoundsEnabled;
             m_bSoundsEnabled = value;
-            if (tSoundMode == false && value == true && m_bSFXEnabled == false && m_bMusicEnabled == false)
+            if (bWasSoundsEnabled == false && value == true && m_bSFXEnabled == false && m_bMusicEnabled == false)
             {
                 m_bSFXEnabled = m_bMusicEnabled = true;
             }

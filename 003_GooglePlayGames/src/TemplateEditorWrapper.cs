@@ -24,7 +24,7 @@ public class TemplateEditorWrapper : LevelManagerInterface, IPointerUpHandler, I
     /// <summary>
     /// Written into every captured level as its save version.
     /// </summary>
-    private int s_levelSaveVersion = 1;
+    private int m_nLevelSaveVersion = 1;
 
 	// ----------- Initialization Functions -------------
 
@@ -129,23 +129,23 @@ public class TemplateEditorWrapper : LevelManagerInterface, IPointerUpHandler, I
 			m_level.m_nID = 0;
 		}
 
-		m_level.m_levelSaveVersion = s_levelSaveVersion;
+		m_level.m_levelSaveVersion = m_nLevelSaveVersion;
 		int nRingNo = m_mapView.GetRingsAvailable();
 		for (int i = 0; i < nRingNo; i++)
 		{
-			GameRingFormation reactiveRing = m_mapView.GetRingFormationAt(i);
+			GameRingFormation formation = m_mapView.GetRingFormationAt(i);
 			// Each formation gets its index as id, its position and a random star scale between
 			// 0.5 and 2.0.
-			m_level.m_tiles.Add(new SerializedTileGroup(i , reactiveRing.GetPosition( ) , Random.Range(0.5f , 2.0f)));
+			m_level.m_tiles.Add(new SerializedTileGroup(i , formation.GetPosition( ) , Random.Range(0.5f , 2.0f)));
 			SerializedTile[] tiles = m_level.m_tiles[m_level.m_tiles.Count - 1].m_tileArray;
-			for (int it = 0; it < reactiveRing.m_gameRings.Length; it++)
+			for (int it = 0; it < formation.m_gameRings.Length; it++)
 			{
-				GameRing ring = reactiveRing.m_gameRings[ it].m_ring;
+				GameRing ring = formation.m_gameRings[ it].m_ring;
 				// Inactive rings are saved with rotation 0 and m_bExists false, and the ring type
 				// is stored as a byte.
 				tiles[ it] = new SerializedTile((byte)ring.m_eType, ring.isActiveAndEnabled,
-				                               ring.isActiveAndEnabled ? reactiveRing.m_gameRings[ it].GetRotation () : 0.0f,
-				                               reactiveRing.m_gameRings[ it].m_bRotateClockWise);
+				                               ring.isActiveAndEnabled ? formation.m_gameRings[ it].GetRotation () : 0.0f,
+				                               formation.m_gameRings[ it].m_bRotateClockWise);
 
 				// Each tile gets a fresh cut list with one rotation per cut.
 				tiles[ it].m_cuts = new List<float>();

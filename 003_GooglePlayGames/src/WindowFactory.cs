@@ -85,12 +85,12 @@ public class WindowFactory:MonoBehaviour
         return window;
     }
 
-    public static CrossPromoWindow CreateAndShowCrossWindow(RemoteSingleCrossPromoData daata)
+    public static CrossPromoWindow CreateAndShowCrossWindow(RemoteSingleCrossPromoData data)
     {
 
-        MainAnalyticsService.StaticReportEvent("crossSellShown", new AnalyticsParameter("crossSellIMG", daata.m_strImageURL), new AnalyticsParameter("crossSellBundleID", daata.m_strBundleID), new AnalyticsParameter("crossSellSource", "window"));
+        MainAnalyticsService.StaticReportEvent("crossSellShown", new AnalyticsParameter("crossSellIMG", data.m_strImageURL), new AnalyticsParameter("crossSellBundleID", data.m_strBundleID), new AnalyticsParameter("crossSellSource", "window"));
         var window = Instantiate(WindowFactory.GetInstance().m_crossPrefab);
-        window.Initialize(daata);
+        window.Initialize(data);
         window.Show();
         Debug.Log("SHOW CROSS PROMO WINDOW");
         return window;
