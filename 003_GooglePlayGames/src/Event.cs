@@ -1,8 +1,6 @@
 /*
  * Holds the analytics event names as string constants, grouped by feature;
- * IAnalyticsService.ReportEvent takes such a name as its first argument. Analytics receives the
- * string values, not the constant names. Renaming a constant therefore changes nothing that is
- * sent, but editing a value starts a separate event.
+ * IAnalyticsService.ReportEvent takes such a name as its first argument.
  */
 using UnityEngine;
 
@@ -59,16 +57,10 @@ public static class Event {
 
 	public const string MULTIPLE_DEVICES_DETECTED = "multipleDevicesDetected";
 
-	/// <summary>
-	/// The value sent differs from the constant name; keep the value when renaming.
-	/// </summary>
 	public const string LEADERBOARDS_BUTTON_CLICKED = "leaderboardsAnalyticsClicked";
 
 	public const string LEVEL_CONFIGURATION_SET = "levelConfigurationSet";
 
-    /// <summary>
-    /// The constant names carry a HINT_ prefix that the sent values lack.
-    /// </summary>
     public const string HINT_REWARD_PUZZLE_SOLUTION = "rewardPuzzleSolution";
     public const string HINT_REWARD_PUZZLE_NO = "rewardPuzzleNo";
     public const string HINT_REWARD_PUZZLE_COMPLETED = "rewardPuzzleCompleted";

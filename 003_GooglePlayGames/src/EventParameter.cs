@@ -14,9 +14,6 @@ public static class EventParameter {
 	public const string CROSS_SELL_SOURCE = "crossSellSource";
 
 	public const string NOTIFICATION_ID = "notificationID";
-	/// <summary>
-	/// Sent under the key userHour, not a key matching the constant name.
-	/// </summary>
 	public const string NOTIFICATION_TIME = "userHour";
 
 	public const string IAP_WINDOW_ORIGIN = "iapWindowOrigin";
