@@ -1,5 +1,0 @@
-using GooglePlayGames.BasicApi.Multiplayer;
-
-namespace GooglePlayGames.BasicApi.Multiplayer
-{
-}
