@@ -119,7 +119,7 @@ public class GameRingContainer : MonoBehaviour
         {
             float fValidRotation = m_validRotations[i] - m_rectTransform.eulerAngles.z;
 
-            if(Mathf.Abs(fValidRotation) <= GameRingFactory.GetInstance().GetSnapThreshold() && Mathf.Abs(fValidRotation) <= GameRingFactory.GetInstance().GetSnapThreshold())
+            if(Mathf.Abs(fValidRotation) <= GameRingFactory.GetInstance().GetSnapThreshold())
             {
                 GoToSnapped();
                 return;
