@@ -293,7 +293,7 @@ public class ModularRandomizer<T>
         // Adjusting.
         remainingProbabilityPool = 0f;
 
-        if (--chosenObject.count == 0)                                                                       // Current item should be removed, whole drop probability for it goes into others
+        if (--chosenObject.count == 0)                                                      // Current item should be removed, whole drop probability for it goes into others
         {
             remainingProbabilityPool = chosenObject.Probability;                            // Store removed one probability in case of floating point error
         }
