@@ -574,7 +574,6 @@ public class CrossPromo : Singleton<CrossPromo>
     /// </summary>
     private void TryDownload()
     {
-        bool bDownloadingNow = false;
         StopAllCoroutines();
 
         //-------------
@@ -602,9 +601,7 @@ public class CrossPromo : Singleton<CrossPromo>
                 //-------------
                 SetCrossPromoSavedNoMore(RemoveSpecialCharacters(m_randomedData.m_strBundleID + m_randomedData.m_strImageURL));
 
-                StopAllCoroutines();
                 StartCoroutine(DownloadAndCacheImages(m_randomedData.m_strImageURL, m_randomedData.m_strBundleID, false));
-                bDownloadingNow = true;
             }
             else
             {
@@ -619,9 +616,7 @@ public class CrossPromo : Singleton<CrossPromo>
             //-------------
             // Image is not saved. Download, cache and set up a prefab.
             //-------------
-            StopAllCoroutines();
             StartCoroutine(DownloadAndCacheImages(m_randomedData.m_strImageURL, m_randomedData.m_strBundleID, false));
-            bDownloadingNow = true;
         }
 
 
@@ -639,11 +634,6 @@ public class CrossPromo : Singleton<CrossPromo>
                     Debug.Log("Unable to open cross promo image. Downloading...");
                     SetCrossPromoSavedNoMore(RemoveSpecialCharacters(m_randomedData.m_strBundleID + m_randomedData.m_strMiniImageURL));
 
-                    if (!bDownloadingNow)
-                    {
-                        StopAllCoroutines();
-                    }
-
                     StartCoroutine(DownloadAndCacheImages(m_randomedData.m_strMiniImageURL, m_randomedData.m_strBundleID, true));
                 }
                 else
@@ -653,11 +643,6 @@ public class CrossPromo : Singleton<CrossPromo>
             }
             else
             {
-                if (!bDownloadingNow)
-                {
-                    StopAllCoroutines();
-                }
-
                 StartCoroutine(DownloadAndCacheImages(m_randomedData.m_strMiniImageURL, m_randomedData.m_strBundleID, true));
             }
         }
